@@ -1,0 +1,101 @@
+using UnityEngine;
+using System;
+
+/// <summary>
+/// Adds itself to ObjBase.ROOT on first use; Awake and Update top lives up whenever fewer than 5
+/// remain.
+/// </summary>
+public class LifeManager : MonoBehaviour {
+	
+	public static LifeManager manager = null;
+	public static void Init()
+	{
+		if( manager == null )
+		{
+			manager = ObjBase.ROOT.AddComponent<LifeManager>();
+		}
+	}
+
+	public static TimeSpan GetLifeTimeSpan()
+	{
+		Init ();
+		return manager.getLifeTimeSpan ();
+	}
+	
+	public static double GetLifeSeconds()
+	{
+		Init ();
+		return manager.getLifeSeconds ();
+	}
+	
+	public static float GetTotalLifeSeconds()
+	{
+		DateTime tsStart = ACCOUNT.GetLifeSpendDate ();
+		TimeSpan ts = DateTime.UtcNow - tsStart;
+		// Clamped before the cast so a very old spend date cannot overflow float.
+		float timePoint2 = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
+		
+		int currLifes = ACCOUNT.GetLife ();
+		int totalLife = 5;
+		int lifesNeed = totalLife - currLifes;
+		if (lifesNeed > 0) {
+			// Example: 2 lives missing with a restore time of 600 gives 1200 seconds, minus the
+			// time already elapsed.
+			float timeForRestore = lifesNeed * BALLANCE.LIFE_RESTORE_TIME;
+			float timeRequire = Mathf.Max(0, timeForRestore - timePoint2);
+			return timeRequire;
+		}
+		return 0;
+	}
+	
+	void Awake () {
+		if( ACCOUNT.GetLife() < 5 ) {
+			TicLife();
+		}
+	}
+	
+	private void TicLife()
+	{
+		double timeNow = getLifeSeconds();
+		// Whole restore periods since the last spend, e.g. 1500 seconds at 600 per life restores
+		// 2.
+		int countLifesRestored = Mathf.FloorToInt((float)timeNow / BALLANCE.LIFE_RESTORE_TIME );
+		
+		if( countLifesRestored > 0 ) {
+			ACCOUNT.AddLife(countLifesRestored);
+			// The spend time is reset only while below the cap, so the next life counts from now.
+			if( ACCOUNT.GetLife() < 5 ) {
+				ACCOUNT.SetSpendLifeTime();
+			}
+		}
+	}
+	
+	public TimeSpan getLifeTimeSpan()
+	{
+		long binValue = ACCOUNT.GetLifeSpendTime();
+		DateTime now = DateTime.UtcNow;
+		DateTime then = DateTime.FromFileTimeUtc(binValue);
+		TimeSpan ts = now - then;
+		return ts;
+	}
+	
+	public double getLifeSeconds()
+	{
+		if (ACCOUNT.GetLife () >= 5) {
+			return 0;
+		}
+		
+		double val = getLifeTimeSpan().TotalSeconds;
+		if (val > 0) {
+			return val;
+		}
+		return 0;
+	}
+	
+	void Update ()
+	{
+		if( ACCOUNT.GetLife() < 5 ) {
+			TicLife();
+		}
+	}
+}

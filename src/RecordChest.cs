@@ -1,0 +1,45 @@
+using System;
+using UnityEngine;
+
+[System.Serializable]
+public class RecordChest
+{
+	/// <summary>
+	/// Character chests start at 101 to stay apart from the tiered chest values.
+	/// </summary>
+	public enum Type {TINY, COOPER, SILVER, GOLDEN, NUSHA=101, EZHIK, KROSH};	
+
+	public Type 					type;
+	public Money					money;
+	public int						hearts;
+	public Match3Item.Type	personType;
+
+	public RecordChest()
+	{}
+
+	public static AudioClip GetAboutAudio(Type type)
+	{
+		// Resource names are built from the enum name, for example "chest-GOLDEN-about"; renaming
+		// a member breaks the lookup.
+		string resource = "chest-" + type + "-about";
+		AudioClip audio = Resources.Load("sounds/" + resource) as AudioClip;
+		return audio;
+	}
+
+	public static StringLocalized	GetAbout(Type type)
+	{
+		return RecordLocalization.getStringLoc("chest-" + type + "-about");
+	}
+	
+	public StringLocalized	GetAbout()
+	{
+		return GetAbout(type);
+	}
+
+	override
+	public String ToString()
+	{
+		string mstr = money != null ? money.ToString() : "NULL"; 
+		return "[type=" + type + ", person=" + personType.ToString() + ", money=" + mstr + "]";
+	}
+}

@@ -1,0 +1,8 @@
+using System;
+
+[Serializable]
+public class RecordPage
+{
+	public string id;
+	public string visual;
+}
