@@ -44,16 +44,14 @@ public class ButtonHomes : MonoBehaviour {
     }
 
     /// <summary>
-    /// Ready once at least the balance maximum seconds have passed since the stored time. Example:
-    /// max 3600 and stored 10:00 UTC gives ready from 11:00.
+    /// Ready once the stored time, the time the home is ready, has come.
     /// </summary>
     private bool IsReady(RecordChest.Type chestType) {
         DateTime chestOpenedTime = ACCOUNT.GetChestOpenTime(chestType);
         DateTime currentTime = DateTime.UtcNow;
         TimeSpan offset = currentTime - chestOpenedTime;
-        int time = BALLANCE.GetChestOpenTimeMax(chestType);
 
-        return (offset.TotalSeconds >= time);
+        return (offset.TotalSeconds >= 0);
     }
 
     private void Update() {

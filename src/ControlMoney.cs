@@ -36,9 +36,8 @@ public class ControlMoney : ControlText {
 
         switch (type)
         {
-            // The REAL type shows the in-game amount, the same as INGAME and the default case.
             case Type.REAL:
-                return money.ingame.ToString();
+                return money.real.ToString();
             case Type.SPECIAL:
                 return money.special.ToString();
             default:

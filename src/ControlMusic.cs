@@ -26,8 +26,7 @@ public class ControlMusic : ObjectButton
         bool muteNew = SoundManager.MANAGER.isMuted();
         if (muteNew != muted)
         {
-            // The button state is flipped from the old muted flag before that flag is updated.
-            SetState(!muted);
+            SetState(!muteNew);
             muted = muteNew;
         }
     }

@@ -181,10 +181,10 @@ public class ControlWeapon_Item : TouchObject {
 			int newCount = ACCOUNT.GetWeapon(weapon.type);
 			if (newCount != lastCount) {
 				weapon.count = newCount;
-				RedrawCount();
 				if (lastCount < 0 && controlWeapon != null) {
 					controlWeapon.Resort();
 				}
+				RedrawCount();
 				lastCount = newCount;
 			}
 		}

@@ -72,7 +72,7 @@ public class FormCloud : MenuUI
     SwitchOn(posInWorld);
   }
 
-  public void Show(Vector3 posInWorld)
+  public virtual void Show(Vector3 posInWorld)
   {
     ResizeFrame(true, true);
     SwitchOn(posInWorld);

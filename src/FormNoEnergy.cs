@@ -9,7 +9,7 @@ public class FormNoEnergy : FormCloud
   {
   }
   
-  public void Show(Vector3 posInWorld)
+  public override void Show(Vector3 posInWorld)
   {
     // Always shown with neither button nor tools.
     ResizeFrame(false, false);

@@ -109,7 +109,7 @@ public class LOCATIONS
             new RecordLocation() {
                 id = "loc_5",
                 scene_name = "location-05",
-                levels_match3 = new List<string[]>() {  new string[] { "sceneCraft-1", "sceneCraft-11"},
+                levels_match3 = new List<string[]>() {  new string[] { "sceneCraft-1", "sceneCraft-10"},
                                                         new string[] { "sceneBeatleCraft-1", "sceneBeatleCraft-7"}},
                 action_ids = new List<string>() {"action5-1",
                                                  "action5-2",

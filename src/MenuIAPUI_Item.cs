@@ -12,7 +12,7 @@ public class MenuIAPUI_Item : MonoBehaviour
 	public AudioClip onFailAudio;
 
 	string product_id;
-	System.Action onComplete;
+	System.Action<bool> onComplete;
 
 	/// <summary>
 	/// Price and coin amount both come from the store wrapper for this product id.
@@ -20,6 +20,7 @@ public class MenuIAPUI_Item : MonoBehaviour
 	public void Set(string product_id, System.Action<bool> onComplete)
 	{
 		this.product_id = product_id;
+		this.onComplete = onComplete;
 
 		string cost = IAB.GetProductPrice(product_id);
 		Money money = IAB.GetMoney(product_id);
@@ -46,7 +47,7 @@ public class MenuIAPUI_Item : MonoBehaviour
 	{
 		if (onComplete != null)
 		{
-			onComplete();
+			onComplete(true);
 		}
 	}
 }

@@ -76,7 +76,7 @@ public class START : ObjBase
         {
             ObjBase.Delete(findWithNameDeep("star"));
             txtPercent.gameObject.SetActive(true);
-            txt.setText(RecordLocalization.getStringLoc("loading"));
+            txt.setText(RecordLocalization.getStringLoc("TXT_LOADING"));
             txt.redraw();
 
             startTime = Time.time;
