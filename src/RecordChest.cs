@@ -6,7 +6,9 @@ public class RecordChest
 {
 	/// <summary>
 	/// Character chests start at 101 to stay apart from the tiered chest values.
+	/// Its XML name differs from Match3Item.Type's, which the account file also holds.
 	/// </summary>
+	[System.Xml.Serialization.XmlType("ChestType")]
 	public enum Type {TINY, COOPER, SILVER, GOLDEN, NUSHA=101, EZHIK, KROSH};	
 
 	public Type 					type;
