@@ -841,26 +841,26 @@ public class Game : ObjBase {
 	protected override void CatchMessage(string message){
 		switch(message){
 
-			case MENU.MENU_MESSAGE_START:
+			case Menu.MESSAGE_START:
 			OnStart();
 			break;
 
-			case MENU.MENU_MESSAGE_REPLAY:
+			case Menu.MESSAGE_REPLAY:
 			// The restart is sent as the kill message rather than an action, so the receiver
 			// reloads once this game is gone.
 			onKillMessage = MESSAGE_RESTART_GAME;
 			Close();
 			break;
 
-			case MENU.MENU_MESSAGE_MAIN:
+			case Menu.MESSAGE_MAIN:
 			Close(new System.Action(Root.OpenCurrentLocation));
 			break;
 
-			case MENU.MENU_MESSAGE_NEXT:
+			case Menu.MESSAGE_NEXT:
 			Close(new System.Action(Root.OpenNextLevel));
 			break;
 
-			case MENU.MENU_MESSAGE_LOCATION:
+			case Menu.MESSAGE_LOCATION:
 			Close(new System.Action(Root.OpenCurrentLocation));
 			break;
 

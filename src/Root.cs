@@ -34,7 +34,7 @@ public class Root : MonoBehaviour
 		if (ACCOUNT.GetVersion() == RecordAccount.Version.FULL)
 			PUBLIC.switchToFull();
 
-		if (PUBLIC.language == RecordLanguage.UNKNOWN) PUBLIC.language = PUBLIC.getSystemLanguage();
+		if (PUBLIC.language == Language.UNKNOWN) PUBLIC.language = PUBLIC.getSystemLanguage();
 
 		FLURRY.open();
 		BANNER.Init();
