@@ -11,6 +11,7 @@ public class FONT : MonoBehaviour {
 	public static string BROWN = "font-base-brown";
 	public static string ORANGE = "font-base-orange";
 	public static string BLACK = "font-base-black";
+	public static string YELLOW = "font-base-yellow";
 	
 	public enum FontType {
 			GLOW_BLACK,
@@ -20,7 +21,8 @@ public class FONT : MonoBehaviour {
 			BROWN,
 			ORANGE,
 			BLACK,
-			BOLD_BROWN
+			BOLD_BROWN,
+			YELLOW
 	}
 	
 	public static string getMatName(FontType fontType) {
@@ -40,6 +42,9 @@ public class FONT : MonoBehaviour {
 			break;
 		case FontType.BLACK:
 			m = BLACK;
+			break;
+		case FontType.YELLOW:
+			m = YELLOW;
 			break;
 		case FontType.GLOW_BLACK:
 			m = GLOW_BLACK;
