@@ -112,8 +112,8 @@ public class ACCOUNT : XMLStoreClass
 			account = new ACCOUNT ();
 		if (award != null) {
 			AddMoney (award.money);
-			// A WOODCUTTER award pays only its money and adds no weapon.
-			if (award.person != Match3Item.Type.WOODCUTTER) {
+			// An award with no booster (NONE) pays only its money and adds no weapon.
+			if (award.person != Match3Item.Type.NONE) {
                 AddWeapon(award.person, 1);
 			}
 		}
@@ -124,7 +124,7 @@ public class ACCOUNT : XMLStoreClass
 			account = new ACCOUNT ();
 		if (chest != null) {
 			AddMoney (chest.money);
-			if (chest.personType !=  Match3Item.Type.WOODCUTTER) {
+			if (chest.personType !=  Match3Item.Type.NONE) {
 				AddWeapon (chest.personType, 1);
 			}
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System;
 using System.Collections;
 using UnityEngine.UI;
-using CS;
 using UnityEngine.Events;
 using UnityEngine.Advertisements;
 

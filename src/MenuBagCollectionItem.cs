@@ -445,7 +445,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
                         go_action = this.OnTakeComplete;
                     }
 
-                    FlyToTarget.GoTo(icon.gameObject, bank, 1.0f + 0.2f*i, go_action);
+                    FlyToTarget.GoTo(icon.gameObject, bank, 1.0f + 0.2f*i, go_action, null);
 
                 }
 

@@ -46,7 +46,7 @@ public class ObjectMatch3Item : TouchObject
 	public GameObject dry;
 	public GameObject next;
 	
-	public Match3Item.Type type = Match3Item.Type.USUAL;
+	public Match3Item.Type type = Match3Item.Type.NONE;
 	public List<Sprite> sprites = null;
 	public SpriteRenderer spriteRenderer = null;
 	public Match3Item itemMatch3 = null;

@@ -120,8 +120,8 @@ public class ProgressMatch3_Item : ObjBase {
 	{
 		if(score!=null)
 		{
-			// BLANK counts all items scored rather than one type. The remainder is floored at 0.
-			int n = type != Match3Item.Type.BLANK ? score.GetScore (type) : score.GetItemsCount ();
+			// XXX (a blank) counts all items scored rather than one type. The remainder is floored at 0.
+			int n = type != Match3Item.Type.XXX ? score.GetScore (type) : score.GetItemsCount ();
 			Set (Mathf.Max (0, countMax - n));
 		}
 	}

@@ -1,0 +1,97 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+// Location story rules (issue 8) and a person walking a location's route to an item.
+public class GameplayTests : GameTest
+{
+	[Fact]
+	public void StoryActionNeedsStepsToolsAndEnergy()
+	{
+		RecordAction act = LOCATIONS.GetAction("action2-3");
+		ACCOUNT.AddActionCompleted("action2-1");
+		ACCOUNT.AddTool(ToolType.BATTERY);
+		ACCOUNT.AddTool(ToolType.TOY_RABBIT);
+		Assert.False(act.IsAvailable(true));
+
+		ACCOUNT.AddActionCompleted("action2-2");
+		ACCOUNT.RemoveTool(ToolType.TOY_RABBIT);
+		Assert.False(act.IsAvailable(true));
+
+		ACCOUNT.AddTool(ToolType.TOY_RABBIT);
+		Assert.True(act.IsAvailable(true));
+		// 2 of the location's 15 cost points over its 20 levels.
+		Assert.Equal(3, act.GetCost());
+		ACCOUNT.AddMoney(new Money() { special = 2 });
+		Assert.False(act.IsReady());
+		ACCOUNT.AddMoney(new Money() { special = 1 });
+		Assert.True(act.IsReady());
+
+		ACCOUNT.AddActionCompleted(act.id);
+		Assert.Equal(0, act.GetCost());
+		Assert.False(act.IsAvailable(true));
+	}
+
+	[Fact]
+	public void ToolsAreSavedAndReadBack()
+	{
+		ACCOUNT.AddTool(ToolType.KEY_GATES);
+		ACCOUNT.AddTool(new List<ToolType>() { ToolType.BATTERY, ToolType.TOY_RABBIT });
+		ACCOUNT.RemoveTools(LOCATIONS.GetAction("action2-3").spend_tools);
+		ACCOUNT.Save();
+		ACCOUNT.Reset();
+
+		Assert.True(ACCOUNT.HasTools(new List<ToolType>() { ToolType.KEY_GATES }));
+		Assert.False(ACCOUNT.HasTool(ToolType.BATTERY));
+		Assert.Equal(new List<ToolType>() { ToolType.KEY_GATES }, ACCOUNT.GetTools());
+	}
+
+	[Theory]
+	[InlineData("scene1-2", Match3Item.Type.NONE, -1)]
+	[InlineData("scene1-1", Match3Item.Type.BARASH, 1)]
+	public void FirstAwardAddsMoneyAndTheLevelsBoosterIfAny(string level, Match3Item.Type booster, int count)
+	{
+		RecordAward award = BALLANCE.GetAward(level, 3);
+		Assert.Equal(booster, award.person);
+
+		ACCOUNT.AddAward(award);
+
+		Assert.Equal(3, ACCOUNT.GetMoney().ingame);
+		Assert.Equal(count, ACCOUNT.GetWeapon(booster));
+	}
+
+	[Fact]
+	public void PersonWalksTheRouteToTheItemAndCallsBack()
+	{
+		Route route = new GameObject("route").AddComponent<Route>();
+		route.linesNames = new string[] { "1-2", "2-3", "1-4" };
+		AddNode(route, "node1", 0, 0);
+		AddNode(route, "node2", 4, 0);
+		AddNode(route, "node3", 4, 4);
+		AddNode(route, "node4", -4, 0);
+		Person pers = new GameObject("pers").AddComponent<Person>();
+		pers.speed = 2;
+		Item item = new GameObject("item").AddComponent<Item>();
+		item.transform.position = new Vector3(5, 0, 5);
+		Person arrived = null;
+		Item reached = null;
+
+		pers.GoTo(item, route, delegate(Person p, Item it) { arrived = p; reached = it; });
+		Frames(20);
+		Assert.Null(arrived);
+		Assert.True((pers.transform.position - new Vector3(4, 0, 0)).magnitude < 0.01f);
+
+		Frames(21);
+		Assert.Same(pers, arrived);
+		Assert.Same(item, reached);
+		Assert.True((pers.transform.position - new Vector3(4, 0, 4)).magnitude < 0.01f);
+		Assert.Equal(pers.transform.position, pers.GetState().place);
+	}
+
+	static void AddNode(Route route, string name, float x, float z)
+	{
+		GameObject node = new GameObject(name);
+		node.transform.SetParent(route.transform);
+		node.transform.localPosition = new Vector3(x, 0, z);
+	}
+}
