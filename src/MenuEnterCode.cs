@@ -156,16 +156,6 @@ public class MenuEnterCode : Menu
 		outEnter(strEnter);
 	}
 
-	protected override void onClose()
-	{
-		if (onCancelAction != null)
-		{
-			onCancelAction();
-		}
-
-		base.onClose();
-	}
-
 	/// <summary>
 	/// The menu is created once and reused, so each call re-inits its callbacks and title.
 	/// </summary>
