@@ -1,9 +1,8 @@
-using System;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
-// Plain slips mended in place (issue 11), each through the game's own caller.
+// Plain slips mended in place (issue 11), each through the game's own caller; the IAP item's
+// callback is in BillingTests and the homes button's ready time in ProgressTests.
 public class SlipTests : GameTest
 {
 	[Fact]
@@ -26,17 +25,5 @@ public class SlipTests : GameTest
 		Assert.Contains("sceneCraft-1", loc.GetMatch3Levels());
 		Assert.Contains("sceneCraft-10", loc.GetMatch3Levels());
 		Assert.Contains("sceneBeatleCraft-7", loc.GetMatch3Levels());
-	}
-
-	[Fact]
-	public void HomesButtonPlaysOnceTheStoredReadyTimeHasCome()
-	{
-		ACCOUNT.RestartChest(RecordChest.Type.NUSHA, DateTime.UtcNow.AddSeconds(-1));
-		GameObject button = new GameObject("homes");
-		Animation anim = button.AddComponent<Animation>();
-		anim.clip = new AnimationClip();
-		button.AddComponent<ButtonHomes>();
-		Frames(1);
-		Assert.True(anim.isPlaying);
 	}
 }
