@@ -110,10 +110,7 @@ public class Root : MonoBehaviour
 		{
 			default:
 				{
-					if (message.Contains("http://"))
-						Application.OpenURL(message);
-					else
-						SendMessageDown(message);
+					SendMessageDown(message);
 					break;
 				}
 			case "MESSAGE_OPEN_GAME":
