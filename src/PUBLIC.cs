@@ -67,14 +67,15 @@ public static class PUBLIC
 	#endregion
 
 	#region debug
+	// The game's own debug output, silent in a release build.
 	public static void OutDebug(object obj)
 	{
-		Debug.Log(obj);
+		if (!ACCOUNT.release) Debug.Log(obj);
 	}
 
 	public static void OutDebugWarning(object obj)
 	{
-		Debug.LogWarning(obj);
+		if (!ACCOUNT.release) Debug.LogWarning(obj);
 	}
 	#endregion
 
