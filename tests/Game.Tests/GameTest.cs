@@ -29,6 +29,19 @@ public abstract class GameTest : IDisposable
 			Host.RunFrame(dt);
 	}
 
+	// A new object under parent, named as the game's code looks it up.
+	protected static GameObject Child(GameObject parent, string name)
+	{
+		GameObject obj = new GameObject(name);
+		obj.transform.SetParent(parent.transform);
+		return obj;
+	}
+
+	protected static T Child<T>(GameObject parent, string name) where T : Component
+	{
+		return Child(parent, name).AddComponent<T>();
+	}
+
 	public void Dispose()
 	{
 		Host.Reset();

@@ -276,13 +276,6 @@ public class Match3Tests : GameTest
 		return root.AddComponent<GameMatch3>();
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject g = new GameObject(name);
-		g.transform.SetParent(parent.transform);
-		return g;
-	}
-
 	static T Open<T>(string name) where T : MenuUI
 	{
 		T menu = new GameObject(name).AddComponent<T>();

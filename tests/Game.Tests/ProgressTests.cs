@@ -399,18 +399,6 @@ public class ProgressTests : GameTest
 		return DateTime.UtcNow.AddSeconds(secs);
 	}
 
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject obj = new GameObject(name);
-		obj.transform.SetParent(parent.transform);
-		return obj;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
 	static T Menu<T>(string name) where T : MenuUI
 	{
 		T menu = new GameObject(name).AddComponent<T>();

@@ -6,18 +6,6 @@ using Xunit;
 // Jobs 2, 4, 5, 23, 24, 29: scene objects are built by the names the code finds.
 public class ScreenTests : GameTest
 {
-	static GameObject Child(GameObject parent, string name)
-	{
-		GameObject go = new GameObject(name);
-		go.transform.SetParent(parent.transform);
-		return go;
-	}
-
-	static T Child<T>(GameObject parent, string name) where T : Component
-	{
-		return Child(parent, name).AddComponent<T>();
-	}
-
 	static string Text(GameObject parent, string name)
 	{
 		return ObjBase.findWithNameDeep(parent, name).GetComponent<ObjectText>().text.getString();
