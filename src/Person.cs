@@ -38,6 +38,19 @@ public class Person : MonoBehaviour
 		}
 	}
 
+	// The place saved for this person in the current location, as Item restores its own.
+	void Start()
+	{
+		RecordLocation loc = Location.GetCurrLocation();
+		RecordLocationState locState = loc != null ? ACCOUNT.GetLocationState(loc.id) : null;
+		RecordAvatarState state = locState != null ? locState.GetAvatarState(id) : null;
+		if (state != null) {
+			transform.position = state.place;
+			transform.rotation = state.rotation;
+			gameObject.SetActive(state.enabled);
+		}
+	}
+
 	public RecordAvatarState GetState()
 	{
 		return new RecordAvatarState() {

@@ -71,6 +71,7 @@ public class GameplayTests : GameTest
 		AddNode(route, "node4", -4, 0);
 		Person pers = new GameObject("pers").AddComponent<Person>();
 		pers.speed = 2;
+		pers.id = "pers";
 		Item item = new GameObject("item").AddComponent<Item>();
 		item.transform.position = new Vector3(5, 0, 5);
 		Person arrived = null;
@@ -86,6 +87,15 @@ public class GameplayTests : GameTest
 		Assert.Same(item, reached);
 		Assert.True((pers.transform.position - new Vector3(4, 0, 4)).magnitude < 0.01f);
 		Assert.Equal(pers.transform.position, pers.GetState().place);
+
+		// The saved place comes back to the person when the location opens again.
+		Location.SetCurrLocation(LOCATIONS.GetRecordLocation("loc_1"));
+		ACCOUNT.SetLocationState(new RecordLocationState() { location_id = "loc_1", avatars = new List<RecordAvatarState>() { pers.GetState() } });
+		Person again = new GameObject("pers").AddComponent<Person>();
+		again.id = "pers";
+		Frames(1);
+		Assert.Equal(pers.transform.position, again.transform.position);
+		Location.SetCurrLocation(null);
 	}
 
 	static void AddNode(Route route, string name, float x, float z)
