@@ -41,7 +41,6 @@ public class LocalizationTests : GameTest
 	public void NewPlayerGetsTheDeviceLanguage()
 	{
 		Host.Language = SystemLanguage.Portuguese;
-		PUBLIC.language = Language.UNKNOWN;
 		ObjBase.initROOT();
 		Assert.Equal(Language.Brazilian, PUBLIC.language);
 	}
