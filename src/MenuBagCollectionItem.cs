@@ -81,7 +81,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
             buttonTake.SetActive(active);
 
             string txt = (state != null && !state.lost) ? "TXT_TAKE" : "TXT_OK";
-            buttonTake.GetComponentInChildren<Text>().text = txt;
+            buttonTake.GetComponentInChildren<Text>(true).text = txt;
         }
     }
 

@@ -23,7 +23,7 @@ public class MenuCollection : MenuUI
 
 		if (buttonTake != null)
 		{
-			buttonTake.GetComponentInChildren<UnityEngine.UI.Text>().text = (state != null && !state.lost) ? "TXT_TAKE" : "TXT_OK";
+			buttonTake.GetComponentInChildren<UnityEngine.UI.Text>(true).text = (state != null && !state.lost) ? "TXT_TAKE" : "TXT_OK";
 		}
 
 		SwitchOn();

@@ -144,24 +144,25 @@ namespace UnityEngine
 			return r.ToArray();
 		}
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T[] all = GetComponentsInChildren<T>();
-			return all.Length > 0 ? all[0] : default(T);
+			List<T> r = new List<T>();
+			Collect(r, includeInactive);
+			return r.Count > 0 ? r[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>()
 		{
 			List<T> r = new List<T>();
-			Collect(r);
+			Collect(r, false);
 			return r.ToArray();
 		}
 
-		void Collect<T>(List<T> r)
+		void Collect<T>(List<T> r, bool includeInactive)
 		{
-			if (!activeInHierarchy) return;
+			if (!includeInactive && !activeInHierarchy) return;
 			foreach (Component c in components) if (c is T) r.Add((T)(object)c);
-			foreach (Transform t in trans.children) t.gameObject.Collect(r);
+			foreach (Transform t in trans.children) t.gameObject.Collect(r, includeInactive);
 		}
 
 		public T GetComponentInParent<T>()

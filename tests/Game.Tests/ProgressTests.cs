@@ -250,6 +250,7 @@ public class ProgressTests : GameTest
 		ACCOUNT.SetCollection(state);
 		CollectionsManager.CheckAndShow(null);
 		Assert.True(failed.IsActive());
+		Assert.Equal("TXT_OK", failed.item.buttonTake.GetComponentInChildren<Text>(true).text);
 
 		failed.OnTake();
 		Frames(6);
@@ -314,6 +315,8 @@ public class ProgressTests : GameTest
 		item.rewardCellProto = Child<ToolCell>(item.rewardContainer.gameObject, "cell");
 		item.rewardCellProto.icon = Child<Image>(item.rewardCellProto.gameObject, "icon");
 		item.bmarkItems = Child(menu.gameObject, "bag");
+		item.buttonTake = Child(item.gameObject, "take");
+		Child<Text>(item.buttonTake, "text");
 		menu.item = item;
 		return menu;
 	}
