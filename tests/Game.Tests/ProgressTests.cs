@@ -91,6 +91,7 @@ public class ProgressTests : GameTest
 	{
 		ObjBase.initROOT();
 		MenuChestUI_Item chest = ChestItem(Chest.COOPER, In(3600));
+		Assert.Equal("COPPER CHEST", chest.title.text);
 		chest.OnOpen();
 		Assert.Null(chest.GetComponentInChildren<ChestContentUI>());
 
@@ -327,6 +328,7 @@ public class ProgressTests : GameTest
 		MenuChestUI_Item chest = new GameObject("chest").AddComponent<MenuChestUI_Item>();
 		chest.chestType = type;
 		chest.icon = Child<Image>(chest.gameObject, "icon");
+		chest.title = Child<Text>(chest.gameObject, "title");
 		chest.cost = Child<MoneyDisplayUI>(chest.gameObject, "cost");
 		chest.buttonOpen = Child(chest.gameObject, "open");
 		chest.buttonBuy = Child(chest.gameObject, "buy");

@@ -246,17 +246,14 @@ public class ServicesTests : GameTest
 	}
 
 	[Theory]
-	[InlineData(90000f, true, false, "1{days} 01{hours_short}")]
-	[InlineData(3700f, true, false, "1{hours_short} 01{mins_short}")]
-	[InlineData(2 * 86400f + 5 * 3600f, true, true, "2{days_long_2} 05{hours_long_3}")]
+	[InlineData(90000f, true, false, "1d 01h")]
+	[InlineData(3725f, true, false, "1h 02m")]
+	[InlineData(2 * 86400f + 5 * 3600f, true, true, "2days 05hours")]
 	[InlineData(125f, true, false, "02:05")]
 	[InlineData(125f, false, false, "02 05")]
-	[InlineData(30.2f, true, false, "31 {secs}")]
-	public void SecondsToStringUsesTheTexts(float secs, bool doubleDot, bool longLabels, string form)
+	[InlineData(30.2f, true, false, "31 sec")]
+	public void SecondsToStringShowsTheTexts(float secs, bool doubleDot, bool longLabels, string expected)
 	{
-		string expected = form;
-		foreach (string key in new[] { "days_long_2", "hours_long_3", "days", "hours_short", "mins_short", "secs" })
-			expected = expected.Replace("{" + key + "}", Text(key));
 		Assert.Equal(expected, Tools.SecondsToString(secs, doubleDot, longLabels));
 	}
 
