@@ -71,10 +71,11 @@ public class AnimatedSprite : TouchObject {
 	}
 
 	void switchCader () {
-		isLoopDelay = false;
+		// A forward loop steps from the last frame straight back to the first, with no reverse pass.
+		isLoopDelay = currCader == lastCader && !frontAndBack && loop;
 		lastCaderTime = Time.time;
 		// The frame is kept between firstCader and lastCader.
-		currCader = Mathf.Min (lastCader, Mathf.Max (firstCader, currCader + dir));
+		currCader = isLoopDelay ? firstCader : Mathf.Min (lastCader, Mathf.Max (firstCader, currCader + dir));
 		// The loop message goes out one step after the end is reached, when the next frame shows.
 		if (goLoop) {
 			if (onLoopMessage != null)
@@ -88,11 +89,6 @@ public class AnimatedSprite : TouchObject {
 			else {
 				if (!loop)
 					dir = 0;
-				else {
-					// A forward loop jumps straight back to the first frame with no reverse pass.
-					currCader = firstCader;
-					isLoopDelay = true;
-				}
 				goLoop = true;
 			}
 		}

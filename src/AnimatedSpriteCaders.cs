@@ -72,22 +72,20 @@ public class AnimatedSpriteCaders : TouchObject {
 	}
 	
 	void switchCader(){
-		isLoopDelay = false;
+		// A forward loop steps from the last frame back to frame 0 with the loop delay.
+		isLoopDelay = currIndex == caders.Length-1 && !frontAndBack && loop;
 		lastCaderTime = Time.time;
 		// The index is clamped to 0..caders.Length-1, so a step past either end stays on the end
 		// frame.
-		currIndex = Mathf.Min(caders.Length - 1, Mathf.Max(0, currIndex+dir));
+		currIndex = isLoopDelay ? 0 : Mathf.Min(caders.Length - 1, Mathf.Max(0, currIndex+dir));
 		
-		// At the last frame, ping-pong reverses; otherwise a loop jumps back to frame 0 with the
-		// loop delay, or playback stops with dir at 0.
+		// At the last frame, ping-pong reverses; otherwise a loop goes on to frame 0 on the next
+		// step, or playback stops with dir at 0.
 		if(currIndex == caders.Length-1){
 			if(frontAndBack){
 				dir = -1;
 			}else{
-				if(loop){
-					currIndex = 0;
-					isLoopDelay = true;
-				}else{
+				if(!loop){
 					dir = 0;
 				}
 			}

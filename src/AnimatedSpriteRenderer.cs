@@ -74,15 +74,15 @@ public class AnimatedSpriteRenderer : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Stop clears dir but leaves the pending coroutine; the next step then adds 0 and keeps
-	/// showing the same frame.
+	/// Stop clears dir and cancels the pending step, so the current frame stays shown.
 	/// </summary>
 	public void Stop(){
 		dir = 0;
+		if(nextCoroutine!=null) StopCoroutine(nextCoroutine);
 	}
 
 	public void Reset(){
-		dir = 0;
+		Stop();
 		n = 0;
 		SetCader(0);
 	}

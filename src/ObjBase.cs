@@ -235,9 +235,9 @@ public class ObjBase : MonoBehaviour
 	public static void playAudio(GameObject obj, AudioClip clip)
 	{
 		AudioSource a = GetAudioSource(obj);		
-		// The repeat check runs on the source's previous clip, before the new clip is assigned.
-		if (a != null && !mute && !HasAudio(a.clip))
+		if (a != null && !mute && !HasAudio(clip))
 		{
+			AddAudio(clip);
 			a.clip = clip;
 			a.dopplerLevel = 0;
 			a.rolloffMode = AudioRolloffMode.Linear;
@@ -749,7 +749,7 @@ public class ObjBase : MonoBehaviour
 	private static void deleteObj(GameObject gameObj)
 	{
 		// check childs
-		for (int i=0; i < gameObj.transform.childCount; i++)
+		for (int i=gameObj.transform.childCount - 1; i >= 0; i--)
 		{
 			// get child
 			GameObject child = gameObj.transform.GetChild(i).gameObject;

@@ -214,7 +214,7 @@ public class ObjectAccelerated : TouchObject
 	
 	private void UpdateScale(int dir)
 	{
-		Vector3 newScale = transform.localScale;
+		Vector3 newScale = new Vector3(Mathf.Abs(transform.localScale.x), transform.localScale.y, transform.localScale.z);
 		
 		// verifica o tamanho
 		if (yFrom != yTo)

@@ -27,7 +27,7 @@ public class ObjectIdle : ObjBase {
 		return Time.time+ Random.Range(delayMin, delayMax);
 	}
 	void Update (){
-		if (Time.time >= nextClipTime) {
+		if (Time.time >= nextClipTime && clips.Length > 0) {
 			nextClipTime = getNextClipTime();
 			int n = rndClip.GetRandom();
 			PlayAnimation(anime, clips[n]);

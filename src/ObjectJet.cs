@@ -43,7 +43,7 @@ public class ObjectJet : ObjBase {
 		}
 	}
 	protected override void CatchMessage (string message){
-		if (message == messageToStart) {
+		if (message == messageToStart && !started) {
 			StartJet();
 		}
 		if (message == messageToStop) {

@@ -92,6 +92,7 @@ public class ObjectJump : TouchObject {
 			v = jumpHeight / t + w * t / 2;
 			startPos = transform.localPosition;
 			startTime = Time.time;
+			stopJump = false;
 			onJump = true;
 		}
 	}
@@ -103,7 +104,7 @@ public class ObjectJump : TouchObject {
 			StartJump();
 		}
 		if (message == messageToStop) {
-			StopJump();
+			stopJump = true;
 		}
 	}
 }

@@ -403,14 +403,13 @@ public class Tools
 
     /// <summary>
     /// Keeps about count significant characters around the '.'. The integer part is never cut, e.g.
-    /// 12.3456 with count 3 gives "12.3". It needs a '.' in float.ToString(); a culture that uses
-    /// ',' would make sp[1] missing.
+    /// 12.3456 with count 3 gives "12.3", whatever the device culture.
     /// </summary>
     static string FloatToString(float f, int count, string sfx)
     {
         StringBuilder strBlr = new StringBuilder();
 
-        string val = f.ToString ();
+        string val = f.ToString (System.Globalization.CultureInfo.InvariantCulture);
 
         if (val.Length <= count + 1)
         {
@@ -495,8 +494,8 @@ public class Tools
     public static Vector2 PosInScreen(GameObject objInCanvas)
     {
         RectTransform rectTrans = objInCanvas.GetComponentInParent<Canvas>().GetComponent<RectTransform>();
-        // Passes transform.position, a world position, where a canvas position is expected.
-        return PosInScreen(rectTrans, objInCanvas.transform.position);
+        // The object's place in the canvas, measured from the canvas centre in canvas units.
+        return PosInScreen(rectTrans, rectTrans.InverseTransformVector(objInCanvas.transform.position - rectTrans.position));
     }
 
     public static Vector3 PosInWorld(GameObject objInCanvas)
@@ -506,7 +505,7 @@ public class Tools
 
         Vector2 posInScreen = PosInScreen(objInCanvas);
 
-        Vector3 posInWorld = Camera.main.ScreenToWorldPoint(posInScreen);
+        Vector3 posInWorld = Camera.main.ScreenToWorldPoint(posInScreen + new Vector2(Screen.width, Screen.height) / 2f);
         return posInWorld;
     }
 }

@@ -101,6 +101,48 @@ public class EffectTests : GameTest
 	}
 
 	[Fact]
+	public void ForwardLoopsShowTheirLastFrameBeforeTheFirstAgain()
+	{
+		AnimatedSprite sprite = new GameObject("sprite").AddComponent<AnimatedSprite>();
+		sprite.cadersName = "f";
+		sprite.lastCader = 3;
+		sprite.frontAndBack = false;
+		sprite.loop = sprite.startOnAwake = true;
+		AnimatedSpriteCaders caders = new GameObject("caders").AddComponent<AnimatedSpriteCaders>();
+		caders.cadersName = "c";
+		caders.caders = new int[] { 1, 2, 3 };
+		caders.frontAndBack = false;
+		caders.loop = caders.startOnAwake = true;
+		List<string> shown = new List<string>();
+
+		for (int i = 0; i < 8; i++) {
+			Frames(1, 0.1f);
+			shown.Add(sprite.GetComponent<SpriteTextureMap2D>().getPictureName() + " " + caders.GetComponent<SpriteTextureMap2D>().getPictureName());
+		}
+		Assert.Contains("f3.png c3.png", shown);
+		Assert.Equal("f1.png c1.png", shown[shown.IndexOf("f3.png c3.png") + 1]);
+	}
+
+	[Fact]
+	public void RendererAnimationHoldsItsFrameOnStopAndResetShowsTheFirst()
+	{
+		GameObject go = new GameObject("anim");
+		SpriteRenderer view = go.AddComponent<SpriteRenderer>();
+		AnimatedSpriteRenderer anim = go.AddComponent<AnimatedSpriteRenderer>();
+		anim.caders = new Sprite[] { new Sprite(), new Sprite(), new Sprite() };
+		anim.delay = 0.05f;
+		Frames(3, 0.1f);
+
+		anim.Stop();
+		Sprite shown = view.sprite;
+		Frames(5, 0.1f);
+		Assert.Same(shown, view.sprite);
+		anim.Reset();
+		Frames(5, 0.1f);
+		Assert.Same(anim.caders[0], view.sprite);
+	}
+
+	[Fact]
 	public void TraceBulletWalksThePointsToThePersonThenCallsBackOnceAndGoes()
 	{
 		// as GameMatch3.TraceResult: one bullet per matched cell, flying to the new person
@@ -122,6 +164,119 @@ public class EffectTests : GameTest
 		Frames(2, 0.05f);
 		Assert.Same(param, Assert.Single(calls));
 		Assert.True(bullet == null);
+	}
+
+	[Fact]
+	public void MirroredWalkerStaysMirroredFrameAfterFrame()
+	{
+		GameObject walker = new GameObject("walker");
+		walker.transform.localScale = new Vector3(-1, 1, 1);
+		ObjectAccelerated acc = walker.AddComponent<ObjectAccelerated>();
+		acc.yFrom = acc.yTo = 0;
+
+		Frames(1);
+		Assert.Equal(-1f, walker.transform.localScale.x);
+		Frames(1);
+		Assert.Equal(-1f, walker.transform.localScale.x);
+	}
+
+	[Fact]
+	public void JumpStoppedInTheAirLandsAtItsStartAndEndsOnce()
+	{
+		ObjectJump jump = new GameObject("jump").AddComponent<ObjectJump>();
+		jump.transform.localPosition = new Vector3(5, 10, 0);
+		jump.loop = true;
+		jump.messageToStop = "STOP";
+		int finished = 0;
+		jump.onJumpFinish = delegate(int id) { finished++; };
+		jump.StartJump();
+		Frames(3, 0.1f);
+
+		jump.gameObject.SendMessage("CatchMessage", "STOP", SendMessageOptions.RequireReceiver);
+		Frames(10, 0.1f);
+		Assert.Equal(new Vector3(5, 10, 0), jump.transform.localPosition);
+		Assert.Equal(1, finished);
+	}
+
+	[Fact]
+	public void JetStartedAgainInFlightStillComesBackToItsPlace()
+	{
+		ObjectJet jet = new GameObject("jet").AddComponent<ObjectJet>();
+		jet.transform.localPosition = new Vector3(1, 2, 0);
+		jet.messageToStart = "GO";
+		jet.messageToStop = "STOP";
+		Frames(3, 0.1f);
+
+		jet.gameObject.SendMessage("CatchMessage", "GO", SendMessageOptions.RequireReceiver);
+		jet.gameObject.SendMessage("CatchMessage", "STOP", SendMessageOptions.RequireReceiver);
+		Frames(10, 0.1f);
+		Assert.Equal(new Vector3(1, 2, 0), jet.transform.localPosition);
+	}
+
+	[Fact]
+	public void IdleWithNoExtraClipsKeepsPlayingItsIdle()
+	{
+		GameObject go = new GameObject("idle");
+		go.SetActive(false);
+		ObjectIdle idle = go.AddComponent<ObjectIdle>();
+		idle.clipIdle = new AnimationClip();
+		idle.clipIdle.name = "idle";
+		idle.clips = new AnimationClip[0];
+		go.SetActive(true);
+
+		Frames(12, 1f);
+		Assert.Empty(Host.Exceptions);
+		Assert.Equal("idle", go.GetComponent<Animation>().clip.name);
+	}
+
+	[Fact]
+	public void AClipPlayedTwiceAtOnceSoundsOnce()
+	{
+		AudioClip clip = new AudioClip();
+		clip.name = "pop-twice";
+		GameObject a = new GameObject("a"), b = new GameObject("b");
+
+		ObjBase.playAudio(a, clip);
+		ObjBase.playAudio(b, clip);
+		Assert.Same(clip, ObjBase.GetAudioSource(a).clip);
+		Assert.Null(ObjBase.GetAudioSource(b).clip);
+	}
+
+	[Fact]
+	public void DeleteDestroysTheMeshOfEveryChild()
+	{
+		GameObject parent = new GameObject("parent");
+		Mesh[] meshes = new Mesh[3];
+		for (int i = 0; i < 3; i++)
+			meshes[i] = Child<MeshFilter>(parent, "child" + i).mesh;
+
+		ObjBase.Delete(parent);
+		Assert.True(parent == null);
+		foreach (Mesh m in meshes)
+			Assert.True(m == null);
+	}
+
+	[Fact]
+	public void UiObjectMapsToItsScreenPointAndTheWorldPointUnderIt()
+	{
+		GameObject cam = new GameObject("camera");
+		cam.tag = "MainCamera";
+		Camera camera = cam.AddComponent<Camera>();
+		camera.orthographic = true;
+		camera.orthographicSize = 384;
+		cam.transform.position = new Vector3(0, 0, -10);
+		GameObject canvas = new GameObject("canvas");
+		canvas.AddComponent<Canvas>();
+		canvas.AddComponent<RectTransform>().sizeDelta = new Vector2(2048, 1536);
+		canvas.transform.position = new Vector3(512, 384, 0);
+		canvas.transform.localScale = Vector3.one * 0.5f;
+		GameObject icon = Child(canvas, "icon");
+		icon.transform.localPosition = new Vector3(200, -100, 0);
+
+		Assert.Equal(new Vector2(100, -50), Tools.PosInScreen(icon));
+		Vector3 world = Tools.PosInWorld(icon);
+		Assert.Equal(100f, world.x, 3);
+		Assert.Equal(-50f, world.y, 3);
 	}
 
 	[Fact]

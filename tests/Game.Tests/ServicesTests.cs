@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using System.Net;
 using System.Text;
@@ -265,6 +266,15 @@ public class ServicesTests : GameTest
 	public void IntToStringShortensLargeNumbers(int value, string expected)
 	{
 		Assert.Equal(expected, Tools.IntToString(value));
+	}
+
+	[Fact]
+	public void IntToStringShortensWithADotInACommaCulture()
+	{
+		CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+		Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+		try { Assert.Equal("1.23M", Tools.IntToString(1234567)); }
+		finally { Thread.CurrentThread.CurrentCulture = culture; }
 	}
 
 	[Fact]
