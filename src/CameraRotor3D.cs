@@ -112,12 +112,14 @@ public class CameraRotor3D : TouchObject
         Vector3 x = viewPoint - newDir;
         x.y = transform.position.y;
 
-        Vector3 procascaPos = viewPoint + dY * Vector3.down;
+        Vector3 procascaPos = viewPoint + dY * Vector3.up;
         Quaternion R = Quaternion.LookRotation(procascaPos - x);
         
         onFocusComplete = onComplete;
         if (dt > 0)
         {
+            // Touch handling and the per-frame orbit wait until the move ends in FocusOnComplete.
+            isFocusing = true;
             iTween.EaseType easeType = iTween.EaseType.easeInOutCubic;
             iTween.RotateTo(gameObject, iTween.Hash("rotation", R.eulerAngles, "time", dt, "easetype", easeType));
             iTween.MoveTo(gameObject, iTween.Hash("position", x, "time", dt, "easetype", easeType, "oncomplete", "FocusOnComplete"));
@@ -126,6 +128,7 @@ public class CameraRotor3D : TouchObject
         {
             transform.position = x;
             transform.rotation = R;
+            FocusOnComplete();
         }
 
         // The stored angle is set immediately even when the move is animated, so Update_This
@@ -290,9 +293,9 @@ public class CameraRotor3D : TouchObject
 
     void FocusOnComplete()
     {
+        isFocusing = false;
         if (onFocusComplete != null)
             onFocusComplete();
-        isFocusing = false;
     }
 
     public void Follow(GameObject obj)
@@ -352,6 +355,8 @@ public class CameraRotor3D : TouchObject
         {
             float A = CalcAngle(followTo);
             float dA = A - (angle*180/Mathf.PI);
+            if (Mathf.Abs(dA) > 180)
+                dA -= 360 * Mathf.Sign(dA);
             // Following turns at most maxAngleSpeed degrees per frame toward the target's bearing.
             float dA2 = Mathf.Min(maxAngleSpeed, Mathf.Abs(dA)) * Mathf.Sign(dA);
             angle += (dA2 * Mathf.PI / (180));

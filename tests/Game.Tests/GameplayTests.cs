@@ -60,6 +60,58 @@ public class GameplayTests : GameTest
 		Assert.Equal(count, ACCOUNT.GetWeapon(booster));
 	}
 
+	// The location's camera orbiting its centre at radius 10, facing it from -z.
+	static CameraRotor3D Rotor()
+	{
+		GameObject cam = new GameObject("camera");
+		cam.transform.position = new Vector3(0, 0, -10);
+		return cam.AddComponent<CameraRotor3D>();
+	}
+
+	[Fact]
+	public void CameraTurnsToAnItemAtOnceWithItsCallbackOrByATween()
+	{
+		CameraRotor3D rotor = Rotor();
+		GameObject item = new GameObject("item");
+		item.transform.position = new Vector3(10, 0, 0);
+		bool turned = false;
+
+		rotor.RotateTo(item, delegate { turned = true; });
+		Assert.True(turned);
+		Assert.True((rotor.transform.position - new Vector3(-10, 0, 0)).magnitude < 0.01f);
+
+		item.transform.position = new Vector3(0, 0, 10);
+		rotor.RotateTo(item, null, 1f);
+		Frames(3);
+		Assert.InRange(rotor.transform.position.x, -9.9f, -0.1f);
+		Frames(10);
+		Assert.True((rotor.transform.position - new Vector3(0, 0, -10)).magnitude < 0.01f);
+	}
+
+	[Fact]
+	public void FocusCallbackCanTurnTheFocusOff()
+	{
+		CameraRotor3D rotor = Rotor();
+		GameObject item = new GameObject("item");
+		item.transform.position = new Vector3(3, 0, 0);
+
+		rotor.FocusOn(item, delegate { rotor.FocusOff(null); }, 0);
+		Assert.False(rotor.IsFocused());
+	}
+
+	[Fact]
+	public void FollowingTurnsTheShortWayAcrossTheBackOfTheOrbit()
+	{
+		CameraRotor3D rotor = Rotor();
+		rotor.RotateTo(170f * Mathf.PI / 180f, 0);
+		GameObject walker = new GameObject("walker");
+		walker.transform.position = new Vector3(10 * Mathf.Sin(-170f * Mathf.PI / 180f), 0, 10 * Mathf.Cos(-170f * Mathf.PI / 180f));
+
+		rotor.Follow(walker);
+		Frames(1);
+		Assert.Equal(-10 * Mathf.Sin(172f * Mathf.PI / 180f), rotor.transform.position.x, 3);
+	}
+
 	[Fact]
 	public void PersonWalksTheRouteToTheItemAndCallsBack()
 	{
