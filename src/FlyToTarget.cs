@@ -21,7 +21,7 @@ public class FlyToTarget : ObjBase
     Vector3 v = posTo - posFrom;
     Vector3[] result = new Vector3[3];
     result[0] = posFrom;
-    result[1] = new Vector3(posFrom.x + v.x / 3f, posTo.y - v.y / 5f, v.z / 3);
+    result[1] = new Vector3(posFrom.x + v.x / 3f, posTo.y - v.y / 5f, posFrom.z + v.z / 3);
     result[2] = posTo;
 
     return result;
@@ -40,7 +40,7 @@ public class FlyToTarget : ObjBase
     // The end position keeps this object's own z so the move stays in its plane.
     Vector3 target2 = target;
     target2.z = transform.position.z;
-    Vector3[] path = GetCurvePath(transform.position, target);
+    Vector3[] path = GetCurvePath(transform.position, target2);
 
     // iTween calls goToComplete by name through SendMessage when the move ends.
     iTween.MoveTo(gameObject, iTween.Hash("position", target2, "path", path, "movetopath", true, "time", dt, "easetype", easeType, "oncomplete", "goToComplete"));

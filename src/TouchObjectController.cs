@@ -140,9 +140,9 @@ public class TouchObjectController : MonoBehaviour
 				// Assumes Camera.main exists here, unlike hitObject and hitID, which check for it.
 				touchedPosList [i] = Camera.main.ScreenToWorldPoint (touch.position);
 				
-				if (lastTapIDs != null) {
-					// Carries pending taps from earlier frames into this frame's list before this
-					// frame's phase changes are applied.
+				if (lastTapIDs != null && i == 0) {
+					// Carries pending taps from earlier frames into this frame's list once, before
+					// this frame's phase changes are applied.
 					tapIDs.Add (lastTapIDs.GetList ());
 				}
 				
@@ -158,11 +158,12 @@ public class TouchObjectController : MonoBehaviour
 				
 				Vector2 localSlide = Vector2.zero;
 				
-				if (lastTouchPos [i] != TouchObject.NULL_VECTOR2) {
+				if (i < lastTouchPos.Length && lastTouchPos [i] != TouchObject.NULL_VECTOR2) {
 					localSlide = touch.position - lastTouchPos [i];
 				}
 				
-				lastTouchPos [i] = touch.position;
+				if (i < lastTouchPos.Length)
+					lastTouchPos [i] = touch.position;
 				
 				// Only the largest single-finger movement this frame counts as the frame's slide.
 				if (localSlide.magnitude > slide.magnitude) {
