@@ -109,9 +109,9 @@ public class Form : MonoBehaviour
 
   public void SwitchOff(Action onSwitchOffComplete)
   {
-    // Only an opened form can close; a call during the opening half second is dropped along with
-    // its callback.
-    if (isActive)
+    // Only an opened form with no switch running can close; a call during the opening or closing
+    // half second is dropped along with its callback.
+    if (isActive && ieSwitch == null)
     {
       this.onSwitchOffComplete = onSwitchOffComplete;
       GetAnimator().SetTrigger("off");

@@ -88,7 +88,7 @@ public class FormCloud : MenuUI
 
       if (toolsCells == null)
       {
-        toolsCells = toolsContainer.GetComponentsInChildren<ToolCell>();
+        toolsCells = toolsContainer.GetComponentsInChildren<ToolCell>(true);
       }
 
       if (b)

@@ -115,8 +115,7 @@ public class Menu : MenuClass{
 	}
 
 	void OnDisable() {
-		// Clamped at zero so an extra decrement, such as the direct call from Kill, cannot make
-		// the count negative.
+		// Clamped at zero so an extra decrement cannot make the count negative.
 		Game.pauseCount = Mathf.Max(0, Game.pauseCount - 1);
 	}
 
@@ -139,9 +138,11 @@ public class Menu : MenuClass{
 		                                   "easetype", "linear",
 		                                   "oncompletetarget", gameObject, "oncomplete", "GoMenu"));
 
-		// Backdrop is zeroed before fading back to the alpha read in Awake, so it always fades in
-		// from clear.
-		bgSprite.setAlfa(0);
+		// A Sprite2D backdrop is zeroed before fading back to the alpha read in Awake, so it always
+		// fades in from clear.
+		if(bgSprite != null) {
+			bgSprite.setAlfa(0);
+		}
 		// Fade runs in 0.3 of moveTime while the slide takes 0.5, so with moveTime 1 the backdrop
 		// is fully shown before the content lands.
 		iTween.FadeTo(bg, bgAlfa, 0.3f * moveTime);
@@ -233,11 +234,11 @@ public class Menu : MenuClass{
 		onKillUnhide = null;
 
 		// Hideble windows only deactivate, and OnEnable/OnDisable keep the pause count. Others
-		// call OnDisable directly before Delete so the count is lowered on the deletion path.
+		// are deactivated before Delete, so OnDisable lowers the count once.
 		if(hideble) {
 			gameObject.SetActive(false);
 		}else{
-			OnDisable();
+			gameObject.SetActive(false);
 			Delete();
 		}
 	}

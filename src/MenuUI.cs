@@ -159,18 +159,24 @@ public class MenuUI: ObjBase
 		// Cleared first so the menu can be switched on again from the kill callback.
 		ieHide = null;
 		isSwitchedOn = false;
-		if(onKillAction!=null)
-		{
-			onKillAction.Invoke();
-		}
 		// Each kill callback and message fires once per close and must be set again for the next
 		// one.
+		System.Action killAction = onKillAction;
 		onKillAction = null;
+		if(killAction!=null)
+		{
+			killAction.Invoke();
+		}
 		if(onKillMessage!=null)
 		{
 			SendMessage(onKillMessage);
 		}
 		onKillMessage = null;
+		// A menu switched on again by the callback stays shown with its new callbacks.
+		if(isSwitchedOn)
+		{
+			yield break;
+		}
 		
 		CanvasGroup canvasGroup = GetComponent<CanvasGroup>();
 		if(canvasGroup!=null)

@@ -151,10 +151,10 @@ namespace UnityEngine
 			return r.Count > 0 ? r[0] : default(T);
 		}
 
-		public T[] GetComponentsInChildren<T>()
+		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
 		{
 			List<T> r = new List<T>();
-			Collect(r, false);
+			Collect(r, includeInactive);
 			return r.ToArray();
 		}
 

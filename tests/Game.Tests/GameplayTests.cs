@@ -1,8 +1,9 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
-// Location story rules (issue 8) and a person walking a location's route to an item.
+// Location story rules (issue 8), the story cloud and a person walking a location's route to an item.
 public class GameplayTests : GameTest
 {
 	[Fact]
@@ -44,6 +45,34 @@ public class GameplayTests : GameTest
 		Assert.True(ACCOUNT.HasTools(new List<ToolType>() { ToolType.KEY_GATES }));
 		Assert.False(ACCOUNT.HasTool(ToolType.BATTERY));
 		Assert.Equal(new List<ToolType>() { ToolType.KEY_GATES }, ACCOUNT.GetTools());
+	}
+
+	[Fact]
+	public void CloudFirstShownWithoutToolsListsTheToolsOfALaterOne()
+	{
+		ObjBase.initROOT();
+		GameObject go = new GameObject("FormCloud");
+		go.SetActive(false);
+		FormCloud cloud = go.AddComponent<FormCloud>();
+		cloud.frame = Child(go, "frame");
+		cloud.frame.AddComponent<RectTransform>();
+		cloud.textMessage = Child<Text>(go, "message");
+		cloud.buttonCost = Child<ButtonCost>(go, "button");
+		cloud.toolsTitle = Child<Text>(go, "tools-title");
+		cloud.toolsContainer = Child(go, "tools");
+		for (int i = 0; i < 2; i++)
+		{
+			ToolCell cell = Child<ToolCell>(cloud.toolsContainer, "tool");
+			cell.icon = Child<Image>(cell.gameObject, "icon");
+		}
+		go.SetActive(true);
+
+		cloud.Set("hello", null, null, null, null, null, null);
+		Dictionary<ToolType, bool> tools = new Dictionary<ToolType, bool>() { { ToolType.BATTERY, true }, { ToolType.TOY_RABBIT, false } };
+		cloud.Set("need", "go", "tools", tools, new Money() { special = 1 }, delegate { }, null);
+		Assert.True(cloud.toolsContainer.activeSelf);
+		Assert.Equal(ToolType.TOY_RABBIT, cloud.GetTools()[1].GetTool());
+		Assert.True(cloud.GetTools()[1].gameObject.activeSelf);
 	}
 
 	[Theory]
