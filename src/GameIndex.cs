@@ -11,7 +11,7 @@ using UnityEngine.UI;
 public class GameIndex : Game {
 	/// <summary>
 	/// Set together with levelFromId by ShowMoveTo before the map opens; both are cleared once the
-	/// move animation completes.
+	/// move animation completes, or at once when either level has no cell.
 	/// </summary>
 	private static string levelToId;
 	private static string levelFromId = null;
@@ -194,6 +194,8 @@ public class GameIndex : Game {
 		}
 		else{
 			FocusOn();
+			levelFromId = null;
+			levelToId = null;
 		}
 	}
 
@@ -259,7 +261,7 @@ public class GameIndex : Game {
 			}
 		}
 
-		if (!hasRequest) {
+		if (canCheck && !hasRequest) {
 			CheckMenuOtherApps();
 		}
 	}

@@ -80,6 +80,7 @@ public class GameIndexItem : TouchObject {
 				star.gameObject.SetActive (false);
 			}
 			else {
+				star.gameObject.SetActive (true);
 				if ((i+1) <= stars) {
 					star.setPictureName ("star-full.png");
 				} else {

@@ -78,8 +78,8 @@ public class GameIndexSlider : ObjBase {
 		Vector3 pos = this.transform.position - posTo;
 
 		// Only the slide axes are clamped; the other axis keeps its current value.
-		pos.x = slideDirection.x != 0 ? Mathf.Min (Mathf.Max (pos.x, minPos.x), maxPos.x) * slideDirection.x : this.transform.position.x;
-		pos.y = slideDirection.y != 0 ? Mathf.Min (Mathf.Max (pos.y, minPos.y), maxPos.y) * slideDirection.y : this.transform.position.y;
+		pos.x = slideDirection.x != 0 ? Mathf.Min (Mathf.Max (pos.x, minPos.x), maxPos.x) : this.transform.position.x;
+		pos.y = slideDirection.y != 0 ? Mathf.Min (Mathf.Max (pos.y, minPos.y), maxPos.y) : this.transform.position.y;
 		pos.z = this.transform.position.z;
 
 		if (dt > 0) {
@@ -114,10 +114,8 @@ public class GameIndexSlider : ObjBase {
 					Vector3 pos = startPos + (Vector3)dv;
 					// The drag is measured from where the touch began, not per frame, and clamped
 					// between minPos and maxPos.
-					pos.x = startPos.x * ( 1f - Mathf.Abs(slideDirection.x)) 
-						+ Mathf.Min (maxPos.x, Mathf.Max (minPos.x, pos.x)) * slideDirection.x;
-					pos.y = startPos.y * (1f - Mathf.Abs(slideDirection.y))
-						+ Mathf.Min (maxPos.y, Mathf.Max (minPos.y, pos.y)) * slideDirection.y;
+					pos.x = slideDirection.x != 0 ? Mathf.Min (maxPos.x, Mathf.Max (minPos.x, pos.x)) : startPos.x;
+					pos.y = slideDirection.y != 0 ? Mathf.Min (maxPos.y, Mathf.Max (minPos.y, pos.y)) : startPos.y;
 
 					this.transform.position = pos;
 				}

@@ -18,7 +18,7 @@ public class MapController : Game {
 		int lastLevelIndex = LEVELS.GetLastLevelIndex();
 		for(int i = 0; i < childCount; i++) {
 			MapCell cell = ct.GetChild(i).GetComponent<MapCell>();
-			GameObject next = (i < childCount - 1) ? ct.GetChild(i+1).gameObject : null;
+			GameObject next = (i < childCount - 1 && LEVELS.GetLevel(i+1) != null) ? ct.GetChild(i+1).gameObject : null;
 			RecordLevel level = LEVELS.GetLevel(i);
 
 			if(level != null) {

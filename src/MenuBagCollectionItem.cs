@@ -24,6 +24,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
     private List<ToolCell> cellsRewards;
     private List<ToolCell> cellsRequired;
     private System.Action onTakeComplete;
+    private Vector2 rewardCellSize;
 
     public void Set(RecordCollection collection) {
         this.collection = collection;
@@ -225,8 +226,11 @@ public class MenuBagCollectionItem : MonoBehaviour {
             c += collection.reward_tools.Count;
         }
 
-        float count_root = Mathf.Ceil(Mathf.Sqrt(c)); // at square proportion 
-        rewardContainer.cellSize /= count_root;
+        float count_root = Mathf.Max(1, Mathf.Ceil(Mathf.Sqrt(c))); // at square proportion 
+        if (rewardCellSize == Vector2.zero) {
+            rewardCellSize = rewardContainer.cellSize;
+        }
+        rewardContainer.cellSize = rewardCellSize / count_root;
 
         if (collection.reward_items != null) {
 
@@ -392,7 +396,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
             buttonTake.SetActive(false);
         }
 
-        RecordCollectionState state = ACCOUNT.GetCollectionState(collection.id);
+        RecordCollectionState state = ACCOUNT.StartCollection(collection);
 
         state.lost = !state.complete && collection.IsLost(); // lost
 

@@ -152,6 +152,9 @@ public class ProgressBar : ObjBase
 	/// </summary>
 	protected virtual void Redraw(float count, bool inverted)
 	{
+		// Without a size yet the count is only stored, as in Start.
+		if(maxCount<=0)
+			return;
 		SetTxtCounter(count);
 
 		protoOn.SetActive(true);

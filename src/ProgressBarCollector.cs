@@ -53,7 +53,7 @@ public class ProgressBarCollector : ProgressBar {
 
 	public override void AddCount(GameObject proto)
 	{
-		int n = Mathf.RoundToInt(GetCount()+1);
+		int n = Mathf.RoundToInt(GetCount());
 
 		Debug.Log("AddCount name="+name+" n="+n);
 

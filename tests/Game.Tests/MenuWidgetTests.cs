@@ -57,6 +57,20 @@ public class MenuWidgetTests : GameTest
 	}
 
 	[Fact]
+	public void MusicToggleFollowsMutingDoneElsewhere()
+	{
+		ObjBase.initROOT();
+		ControlMusic music = Button<ControlMusic>("music");
+		Frames(1);
+		SoundManager.MANAGER.Mute();
+		Frames(1);
+		Assert.False(music.GetState());
+		SoundManager.MANAGER.Unmute();
+		Frames(1);
+		Assert.True(music.GetState());
+	}
+
+	[Fact]
 	public void TappingTheSoundToggleMutesTheSoundsAndSavesIt()
 	{
 		ObjBase.initROOT();
@@ -95,6 +109,24 @@ public class MenuWidgetTests : GameTest
 		Assert.Null(tapped);
 		Tap(first.gameObject);
 		Assert.Equal(levels[0].id, tapped);
+	}
+
+	[Fact]
+	public void LevelItemDrawnWithNoStarsShowsTheStarsEarnedLater()
+	{
+		RecordLevel level = LEVELS.GetLevels()[0];
+		GameIndexItem item = Button<GameIndexItem>("item");
+		foreach (string name in new[] { "pic", "star-1", "star-2", "star-3" })
+			ResourceManager.createSprite("interface", "star-empty.png", name).transform.SetParent(item.transform);
+		item.Init(level, null);
+		GameObject star = ObjBase.findWithNameDeep(item.gameObject, "star-1");
+		Assert.False(star.activeSelf);
+
+		ACCOUNT.AddResults(level.id, 2);
+		item.Redraw();
+		Assert.True(star.activeSelf);
+		Assert.Equal("star-full.png", star.GetComponent<SpriteTextureMap2D>().getPictureName());
+		Assert.True(ObjBase.findWithNameDeep(item.gameObject, "star-3").activeSelf);
 	}
 
 	[Fact]
@@ -142,6 +174,28 @@ public class MenuWidgetTests : GameTest
 		Frames(6, 0.1f);
 		Assert.Equal(1, bought);
 		Assert.False(noMoney.IsActive());
+	}
+
+	[Fact]
+	public void MenuReopenedByItsCloseCallbackStaysOpenWithItsNewCallbacks()
+	{
+		ObjBase.initROOT();
+		MenuUI menu = Menu<MenuUI>("MENU-MESSAGE");
+		int oks = 0;
+		Frames(1);
+		menu.SwitchOn();
+		menu.SwitchOff(delegate {
+			menu.Set(delegate { oks++; }, null);
+			menu.SwitchOn();
+		});
+		Frames(6, 0.1f);
+		Assert.True(menu.IsActive());
+		Assert.True(menu.gameObject.activeSelf);
+
+		menu.OnOk();
+		Frames(6, 0.1f);
+		Assert.Equal(1, oks);
+		Assert.False(menu.gameObject.activeSelf);
 	}
 
 	[Fact]

@@ -241,6 +241,23 @@ public class ProgressTests : GameTest
 	}
 
 	[Fact]
+	public void TakingACompleteCollectionThatHasNoStateYetPaysItsReward()
+	{
+		ObjBase.initROOT();
+		MenuCollection done = CollectionMenu("MENU-COLLECTION-COMPLETE");
+		RecordCollection cracker = OpenCracker();
+		ACCOUNT.AddTool(cracker.required_tools);
+		Assert.Null(ACCOUNT.GetCollectionState(cracker.id));
+		done.Show(cracker, null);
+		Assert.True(done.item.buttonTake.activeSelf);
+
+		done.OnTake();
+		Frames(20);
+		Assert.Equal(3, ACCOUNT.GetWeapon(Match3Item.Type.BIBI));
+		Assert.True(ACCOUNT.GetCollectionState(cracker.id).received);
+	}
+
+	[Fact]
 	public void CollectionNotDoneInItsTimeIsLostAndTakingItPaysNothing()
 	{
 		ObjBase.initROOT();

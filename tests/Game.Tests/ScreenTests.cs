@@ -238,6 +238,42 @@ public class ScreenTests : GameTest
 		Assert.Empty(Host.Exceptions);
 	}
 
+	[Fact]
+	public void WindowClosedOverAnotherLowersThePauseCountOnce()
+	{
+		int paused = Game.pauseCount;
+		SpriteMenu<MenuExit>(new string[0], new[] { "button-yes" });
+		MenuSubmit submit = SpriteMenu<MenuSubmit>(new[] { "txt-title" }, new[] { "button-yes", "button-no" });
+		submit.Activate();
+		Assert.Equal(paused + 2, Game.pauseCount);
+		Frames(1);
+
+		Press(submit.gameObject, "button-no");
+		Frames(10);
+		Assert.True(submit == null);
+		Assert.Equal(paused + 1, Game.pauseCount);
+	}
+
+	[Fact]
+	public void WindowWithACanvasBackdropOpensAndAnswers()
+	{
+		GameObject go = new GameObject("MenuSubmit");
+		Child(go, "CONTENT");
+		Child<CanvasRenderer>(go, "bg");
+		Child<ObjectText>(go, "txt-title");
+		Child<TouchObject>(go, "button-yes");
+		MenuSubmit submit = go.AddComponent<MenuSubmit>();
+		List<string> calls = new List<string>();
+		submit.Init(RecordLocalization.getStringLoc("TXT_LOADING"), delegate { calls.Add("yes"); }, null);
+		submit.Activate();
+		Frames(10);
+
+		Press(go, "button-yes");
+		Frames(10);
+		Assert.Equal(new[] { "yes" }, calls);
+		Assert.Empty(Host.Exceptions);
+	}
+
 	static MenuEnterCode Gate(List<string> calls)
 	{
 		string[] buttons = { "OK", "BS", "button-close", "0", "1", "2", "3", "4", "5", "6", "7", "8", "9" };
@@ -354,6 +390,37 @@ public class ScreenTests : GameTest
 		ui.SetProgress(4);
 		Frames(1);
 		Assert.Equal(new[] { "on@0", "on@2", "on@4", "off@6x" }, Slots(bar));
+	}
+
+	[Fact]
+	public void BarWithNoSizeYetKeepsItsCountUntilInitGivesOne()
+	{
+		GameObject obj = new GameObject("bar");
+		Child(obj, "slot-off");
+		Child(obj, "slot-on").transform.localPosition = Vector3.right * 2;
+		ProgressBar bar = obj.AddComponent<ProgressBar>();
+		bar.align = ProgressBar.Align.LEFT;
+		Frames(1);
+
+		bar.SetCount(1);
+		bar.AddCount();
+		Assert.Equal(2f, bar.GetCount());
+		bar.Init(3, bar.GetCount());
+		Assert.Equal(new[] { "on@0", "on@2", "off@4" }, Slots(bar));
+	}
+
+	[Fact]
+	public void CollectorStacksUntilTheSlotCrossedByItsIndex()
+	{
+		ProgressBarCollector bar = new GameObject("collector").AddComponent<ProgressBarCollector>();
+		GameObject proto = new GameObject("item");
+		Frames(1);
+
+		bar.SetCross(1);
+		bar.AddCount(proto);
+		bar.AddCount(proto);
+		Assert.Equal(1f, bar.GetCount());
+		Assert.Equal(1, bar.transform.childCount);
 	}
 
 	static List<string> Slots(ProgressBar bar)
