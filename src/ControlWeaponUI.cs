@@ -13,7 +13,7 @@ public class ControlWeaponUI : ControlWeapon
 
     public bool battleMode;
 
-    List<ControlWeaponUI_Cell> cells;
+    List<ControlWeaponUI_Cell> cells = new List<ControlWeaponUI_Cell>();
 
     Match3Item.Type tappedItem;
 

@@ -309,10 +309,11 @@ public class Game : ObjBase {
 	}
 
 	protected virtual void ExtraGame(){
-		// The base only clears the end flags; subclasses restore their own play state. The timer
-		// is not reset.
+		// The base clears the end flags and restarts the timer; subclasses restore their own play
+		// state.
 		started = true;
 		finished = false;
+		startTime = Time.time;
 	}
 	
 	///////////////////////////////////////////////////////////
@@ -331,10 +332,9 @@ public class Game : ObjBase {
 			res += " " + RecordLocalization.getStringLoc("sec").getString();
 		}
 		if(min > 0){
-			// The zero pad is applied only with minutes. Without dig it overwrites the localized
-			// "sec" suffix, so 65 s reads "1min 05".
+			// The zero pad is applied only with minutes, so without dig 65 s reads "1min 05 sec".
 			if(sec < 10){
-				res = "0" + sec.ToString();
+				res = "0" + res;
 			}
 			if(dig){
 				res = min.ToString() + ":" + res;

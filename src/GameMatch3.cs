@@ -156,9 +156,9 @@ public class GameMatch3 : Game {
 			
 		}
         Debug.Log(goalsProtolist.Count + " and " + itemsProtolist.Count);
-		// The result has one kind fewer. Goal kinds are copied first so they are never the one
-		// dropped, and only non-goal kinds get cut from the end.
-		GameObject[] result = new GameObject[itemsProtos.Length - 1];
+		// The result has one kind fewer, unless every kind is a goal kind. Goal kinds are copied
+		// first so they are never the one dropped, and only non-goal kinds get cut from the end.
+		GameObject[] result = new GameObject[itemsProtos.Length - ((itemsProtolist.Count > 0) ? 1 : 0)];
 		if (goalsProtolist.Count > 0)
 		{
 			goalsProtolist.CopyTo (result);
@@ -607,7 +607,7 @@ public class GameMatch3 : Game {
 	}
 
     List<GameObject> GetCraftProtosList(){
-        if(craftProtosList == null){
+        if(craftProtosList == null || craftProtosList.Count < 1){
             craftProtosList = new List<GameObject>();
             if (craftProtos != null && craftProtos.Length > 0){
                 foreach (var proto in craftProtos){

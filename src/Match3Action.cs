@@ -469,9 +469,8 @@ public class Match3Action
                 for (int j = 0; j < 3; j++)
                 {
                     cs[j] = matches[3 * i + j];
-                    // The duplicate filter only starts once more than three cells are kept, so the
-                    // second triple is always added even when it overlaps the first.
-                    if (ret.Count > 3 && ret.Contains(cs[j]))
+                    // A triple that overlaps one already kept is part of the same match, found again.
+                    if (ret.Contains(cs[j]))
                     {
                         found = true;
                     }
@@ -885,12 +884,12 @@ public class Match3Action
     static List<Match3Cell> Burn_Rect3(Match3Cell[,] cells, int ni, int nj)
     {
         List<Match3Cell> list = new List<Match3Cell>();
-        // These four strips overlap at the centre cell, so that cell appears more than once in the
-        // list.
-        AddCells(list, cells, ni, nj-1, 3, 1);
-        AddCells(list, cells, ni, nj+1, 3, 1);
-        AddCells(list, cells, ni-1, nj, 1, 3);
-        AddCells(list, cells, ni+1, nj, 1, 3);
+        // These four strips are the ring around the centre cell and overlap at its corners, so
+        // those cells appear twice in the list.
+        AddCells(list, cells, ni-1, nj-1, 3, 1);
+        AddCells(list, cells, ni-1, nj+1, 3, 1);
+        AddCells(list, cells, ni-1, nj-1, 1, 3);
+        AddCells(list, cells, ni+1, nj-1, 1, 3);
         
         if (list.Count > 0) return list;
         return null;

@@ -195,6 +195,7 @@ public class Match3Cell {
                 }
                 else if(eq_underground != null) {
                     result.items.Add(eq_underground);
+                    this.itemUndeground = null;
                 }
             }
 
@@ -231,7 +232,9 @@ public class Match3Cell {
         }
 
         // если данная ячейка не проверенна, проверяем её тоже
-        result.Add(this.itemM3.OnBurn());
+        if(this.itemM3 != null) {
+            result.Add(this.itemM3.OnBurn());
+        }
 
         var res = BurnCell();
         if(res != null) {

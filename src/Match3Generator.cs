@@ -206,8 +206,8 @@ public class Match3Generator : ObjBase {
         }
 
         // Each craft item takes a distinct random slot. With more craft types than gathered cells,
-        // Random.Range(0,0) returns 0 and the index throws.
-        for(int i = 0; i < craft_types.Count; i++) {
+        // the types left over once the cells run out are not placed.
+        for(int i = 0; i < craft_types.Count && cells.Count > 0; i++) {
             // random select
             int index = UnityEngine.Random.Range(0, cells.Count);
             var cell = cells[index];
@@ -497,6 +497,7 @@ public class Match3Generator : ObjBase {
             foreach(var cell in cells) {
                 cell.GetItemMatch3().type = Match3Item.Type.XXX;
             }
+            return false;
         }
 
         return true;

@@ -148,6 +148,7 @@ public class Match3Matrix : ObjBase {
     public void SortCascade(GameObject[] craft_protos, int steps, System.Action onComplete, System.Action<Match3Result> onBurn, float delay=-1) {
 
         if( delay<0 ) delay = 0.2f;
+        if( craftProtos == null || craftProtos.Length < 1 ) craftProtos = craft_protos;
 
         if( generator == null ) {
             generator = base.gameObject.AddComponent<Match3Generator>();
@@ -612,10 +613,9 @@ public class Match3Matrix : ObjBase {
             for( int i = 0; i < cells.GetLength( 0 ); i++ ) {
                 if( IsMixable(cells[i,j], ignoreTypes) ) {
 
-                    // Targets come only from the bottom-right quadrant. On an 8x8 board ni and nj
-                    // range over 4..7, so swaps always pass through that area.
-                    int ni = Random.Range( cells.GetLength( 0 ) / 2, cells.GetLength( 0 ) );
-                    int nj = Random.Range( cells.GetLength( 1 ) / 2, cells.GetLength( 1 ) );
+                    // Targets come from the whole board.
+                    int ni = Random.Range( 0, cells.GetLength( 0 ) );
+                    int nj = Random.Range( 0, cells.GetLength( 1 ) );
 
                     // The swap happens only when both cells are mixable, so fixed and ignored
                     // types keep their places.

@@ -42,11 +42,11 @@ public class MatrixByte {
     public MatrixByte GetSubMatrix(int ni, int nj, int di, int dj)
     {
         if(cells == null) return null;
-         if(ni < 0 || di < 1 || ni + di >= cells.GetLength(0))
+         if(ni < 0 || di < 1 || ni + di > cells.GetLength(0))
         {
             return null;
         }
-        if(nj < 0 || dj < 1 || nj + dj >= cells.GetLength(1))
+        if(nj < 0 || dj < 1 || nj + dj > cells.GetLength(1))
         {
             return null;
         }

@@ -262,8 +262,8 @@ public class MatrixObjs {
     //выбрать рандомную позицию, в направлении которой есть объект. Также возможно движение
 	private Vector2 GetRandomPos(int x, int y){
 
-        // Range with int arguments excludes the upper bound, so this picks 0 to 4 quarter turns.
-        float phi = UnityEngine.Random.Range(0, 5) * Mathf.PI / 2;  //Случайное направление
+        // Range with int arguments excludes the upper bound, so this picks 0 to 3 quarter turns.
+        float phi = UnityEngine.Random.Range(0, 4) * Mathf.PI / 2;  //Случайное направление
 		//проходим по 4 позициям, начиная со случайной
 		for(int i = 0; i < 4; i++){
 			int x1 = Mathf.RoundToInt(x + Mathf.Cos(phi));

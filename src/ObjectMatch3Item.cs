@@ -672,7 +672,7 @@ public class ObjectMatch3Item : TouchObject
 	{
 		if ( !isActivated ) {
 			
-			ShowTraceCells( -dv );
+			ShowTraceCells( new Vector2( dv.x, -dv.y ) );
 			ShowActionEffect( dv );
 			
 			SoundManagerSingle.PlaySound(audioAttack);

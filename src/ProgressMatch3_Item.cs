@@ -90,7 +90,7 @@ public class ProgressMatch3_Item : ObjBase {
 
 		// Falls back to a child named "anime", then to the first sprite found anywhere under the
 		// prototype.
-		if(sp == null)
+		if(sp == null && proto != null)
 		{
 			GameObject anime = findWithNameDeep(proto, "anime");
 			if (anime != null) {

@@ -68,6 +68,55 @@ public class Match3Tests : GameTest
 	}
 
 	[Fact]
+	public void ACraftLevelWithOnlyItsPlacedCraftTakesThatCraftAsItsPrototype()
+	{
+		GameObject items = new GameObject("ITEMS");
+		GameObject craft = Child(items, "craft");
+		craft.AddComponent<ObjectMatch3Item>().type = Match3Item.Type.CRAFT;
+		craft.AddComponent<BoxCollider>().size = new Vector3(100, 100, 1);
+		craft.transform.position = new Vector3(400, -700, 0);
+
+		Match3Matrix m = Start(Level("sceneCraft-2", items));
+		List<Match3Cell> crafts = m.GetCells(Match3Item.Type.CRAFT);
+		Assert.Equal(2, crafts.Count);
+		Assert.True(crafts[0].GetItemMatch3().item != null && crafts[1].GetItemMatch3().item != null);
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void AfterFiveFailsALevelWhoseKindsAreAllGoalsKeepsThemAll()
+	{
+		RecordLevel level = LEVELS.GetLevel("scene1-3");
+		Match3Score goals = level.goalScore;
+		level.goalScore = new Match3Score(new Dictionary<Match3Item.Type, int>());
+		foreach (Match3Item.Type type in level.items)
+			level.goalScore.Add(type, 5);
+		for (int k = 0; k < 5; k++)
+			ACCOUNT.AddResults("scene1-3", 0);
+		try
+		{
+			Assert.Equal(5, Level("scene1-3").ItemsProtos.Length);
+			Assert.Empty(Host.Exceptions);
+		}
+		finally
+		{
+			level.goalScore = goals;
+		}
+	}
+
+	[Fact]
+	public void ABoosterBarOfAnAccountWithNoBoostersTakesACountSetOnIt()
+	{
+		ControlWeaponUI bar = new GameObject("WEAPON").AddComponent<ControlWeaponUI>();
+		bar.cellProto = Child<ControlWeaponUI_Cell>(bar.gameObject, "cell");
+		Frames(1);
+
+		bar.SetWeapon(Match3Item.Type.BARASH, 1);
+		Assert.Null(bar.GetCell(Match3Item.Type.BARASH));
+		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
 	public void ExtraStepsAfterAFailCostCoinsAndPlayOnButNotWithoutThem()
 	{
 		GameMatch3 game = Level("sceneBeatles-1"); // a frog to catch, and no frog on the board
@@ -99,6 +148,32 @@ public class Match3Tests : GameTest
 	}
 
 	[Fact]
+	public void ExtraStepsBoughtAfterATimedLevelRanOutPlayOnInNewTime()
+	{
+		RecordLevel level = LEVELS.GetLevel("scene1-1");
+		level.timeCooper = 5;
+		try
+		{
+			GameMatch3 game = Level("scene1-1");
+			MenuGameFailUI fail = Open<MenuGameFailUI>("MENU-FAIL");
+			Start(game);
+			Frames(40);
+			Assert.True(fail.IsActive());
+
+			ACCOUNT.AddMoney(new Money() { ingame = BALLANCE.EXTRA_STEPS_COST });
+			fail.OnBuySteps();
+			Frames(20);
+			Assert.True(game.IsStarted() && !game.Finished());
+			Assert.Equal(1, ACCOUNT.GetFailsInRow("scene1-1"));
+			Assert.Empty(Host.Exceptions);
+		}
+		finally
+		{
+			level.timeCooper = 0;
+		}
+	}
+
+	[Fact]
 	public void ASwapThatMakesNoLineIsTakenBackAndCostsNoStep()
 	{
 		GameMatch3 game = Level("scene1-1");
@@ -120,6 +195,16 @@ public class Match3Tests : GameTest
 		Assert.Equal(Match3Cell.ITEM_PLACE, first.transform.localPosition);
 		Assert.Equal("5", Text(game, "txt-steps"));
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void TheSwapTheHintShowsMakesOneMatch()
+	{
+		Match3Matrix m = Start(Level("scene1-1"));
+		Index[] step = Match3Action.FindStep(m.FindMatchSteps(null), true);
+
+		m.SwitchItems(step[0], step[1], true);
+		Assert.Equal(1, m.MatchCount());
 	}
 
 	[Fact]
@@ -212,8 +297,9 @@ public class Match3Tests : GameTest
 		Frames(1);
 	}
 
-	// The level scene: 8x8 cells 100 apart under CELLS, the HUD under INTERFACE, item prefabs in Resources.
-	static GameMatch3 Level(string id)
+	// The level scene: 8x8 cells 100 apart under CELLS, the HUD under INTERFACE, item prefabs in Resources,
+	// and the items placed by hand, if any, under ITEMS.
+	static GameMatch3 Level(string id, GameObject items = null)
 	{
 		ObjBase.initROOT();
 		Random.InitState(1);
@@ -273,6 +359,8 @@ public class Match3Tests : GameTest
 			Child(goal, "txt").AddComponent<ObjectText>();
 		}
 		face.SetActive(true);
+		if (items != null)
+			items.transform.SetParent(root.transform);
 		return root.AddComponent<GameMatch3>();
 	}
 
