@@ -263,7 +263,7 @@ public class BALLANCE : XMLStoreClass {
 	}
 
 	/// <summary>
-	/// Weighted pick: with weights {80,20,0}, ri is 0..99; values up to 80 give index 0 and the
+	/// Weighted pick: with weights {80,20,0}, ri is 0..99; values below 80 give index 0 and the
 	/// rest give index 1.
 	/// </summary>
 	public static int GetRandomIndex(int[] data){
@@ -279,8 +279,8 @@ public class BALLANCE : XMLStoreClass {
 		int m = 0;
 		for (int i=0;i<data.Length;i++){
 			m+=data[i];
-			// Because the check is <= m, index 0 gets one more value than its weight.
-			if(ri <=m){
+			// Because the check is < m, each index gets as many values as its weight.
+			if(ri <m){
 				return i;
 			}
 		}
@@ -301,6 +301,11 @@ public class BALLANCE : XMLStoreClass {
 		waitLoadCoroutine = ObjBase.ROOT.GetComponent<Root>().StartCoroutine(waitLoad(5, onComplete));
 		WWW www = new UnityEngine.WWW(urlPrefix+fileNameUrl);
 		yield return www;
+		// A download that comes after the timeout is dropped: the defaults are in use and
+		// onComplete has run.
+		if(waitLoadCoroutine == null){
+			yield break;
+		}
 		if(www.error == null){
 			UnityEngine.Debug.Log("DATA load complete");
 			byte[] buff = www.bytes;

@@ -151,7 +151,9 @@ public class BannerAdmobAndroid : BANNER {
 	
 	void failedToReceiveAdEvent(string error) {
 		OutDebugWarning("ad-ad-ad-ad-ad BannerAdmobAndroid.failedToReceiveAdEvent -- FAILED RECEIVE -- error=" + error);
-		// Clearing visible makes the next retry create a new banner instead of refreshing.
+		// The failed banner is destroyed and clearing visible makes the next retry create a new
+		// banner instead of refreshing.
+		Prime31.AdMobAndroid.destroyBanner();
 		visible = false;
 		
 		lastRequestTime = Time.time;

@@ -179,6 +179,8 @@ public class BannerChartBoostAndroid : BANNER {
 		Debug.LogWarning("didFailToCacheInterstitial - fail");
 		lastInterstitialRequestTime = Time.time;
 		readyInterstitial = false;
+		// A show that could not load its interstitial gets no finish event.
+		isShowing = false;
 	}
 	
 	void didCacheMoreAppsEvent(string location)	{

@@ -85,7 +85,7 @@ public class BannerUnityAds : BANNER {
             break;
         case ShowResult.Failed:
             FLURRY.sendEvent("UnityAdsVideo", "failed");
-            code = 1;
+            code = -1;
             break;
         }
         if (onShowComplete != null) {

@@ -38,13 +38,14 @@ public class FLURRY : MonoBehaviour {
 	}
 
 	private static void levelEvent(string level_id, string eventName) {
-		sendEvent(eventName, level_id);
 		int index = LEVELS.GetLevelIndex(level_id);
 		if (index >= 0) {
 			Dictionary<string, string> param = new Dictionary<string, string>();
 			param.Add("id", level_id);
 			param.Add("index", index.ToString());
 			sendEvent(eventName, param);
+		} else {
+			sendEvent(eventName, level_id);
 		}
 	}
 	

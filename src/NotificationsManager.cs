@@ -146,16 +146,17 @@ public class NotificationsManager : MonoBehaviour
 						if(result.Count > 0) {
 							for(int n = 0; n < result.Count; n++) {
 								RecordNotification other = result[n];
-								// When this one is earlier, the later nearby entries are removed;
-								// otherwise this one is dropped.
-								if(Mathf.Abs(seconds - other.seconds) < 60 * 60) {
-									if(seconds < other.seconds) {
-										result.RemoveAt(n);
-										n--;
-									} else {
-										allowed = false;
-										break;
-									}
+								// This one is dropped when a nearby entry is not later; otherwise,
+								// once it is kept, the later nearby entries are removed.
+								if(Mathf.Abs(seconds - other.seconds) < 60 * 60 && seconds >= other.seconds) {
+									allowed = false;
+									break;
+								}
+							}
+							for(int n = 0; seconds >= 5 && allowed && n < result.Count; n++) {
+								if(Mathf.Abs(seconds - result[n].seconds) < 60 * 60) {
+									result.RemoveAt(n);
+									n--;
 								}
 							}
 						}

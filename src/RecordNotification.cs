@@ -15,7 +15,7 @@ public class RecordNotification
 	public Color color;
 	public int priority = 0;
 
-    public string ToString()
+    public override string ToString()
     {
 		DateTime dt = DateTime.Now.AddSeconds(seconds);
 		return "{" + "id=" + id + ", date=" + dt + ", title=" + title + ", message=" + message + ", priority=" + priority + "}";

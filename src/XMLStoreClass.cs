@@ -291,9 +291,10 @@ public class XMLStoreClass
         try
         {
             XmlSerializer serializer = new XmlSerializer(type);
-            FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read);
-            obj = serializer.Deserialize(file);
-            file.Close();
+            using (FileStream file = File.Open(fileName, FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                obj = serializer.Deserialize(file);
+            }
         }
         catch (Exception ex)
         {

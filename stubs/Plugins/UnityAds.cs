@@ -1,4 +1,4 @@
-// Stand-in for the Unity Ads 2.x package (UnityEngine.Advertisements): supported, but no ad is ever ready, so a show fails.
+// Stand-in for the Unity Ads 2.x package (UnityEngine.Advertisements): supported, but no ad is ready unless a test says so, and a show fails.
 using System;
 
 namespace UnityEngine.Advertisements
@@ -12,11 +12,19 @@ namespace UnityEngine.Advertisements
 
 	public static class Advertisement
 	{
+		static bool ready;
+
 		public static bool isSupported { get { return true; } }
+
+		// Only tests call this; nothing in the game or the start makes an ad ready.
+		public static void ReadyForTests(bool ready)
+		{
+			Advertisement.ready = ready;
+		}
 
 		public static void Initialize(string gameId) { }
 
-		public static bool IsReady(string placementId) { return false; }
+		public static bool IsReady(string placementId) { return ready; }
 
 		public static void Show(string placementId, ShowOptions options)
 		{

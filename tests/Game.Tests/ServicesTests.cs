@@ -56,6 +56,35 @@ public class ServicesTests : GameTest
 	}
 
 	[Fact]
+	public void AVideoThatFailsToPlayAnswersMinusOne()
+	{
+		ObjBase.initROOT();
+		int answer = 0;
+		UnityEngine.Advertisements.Advertisement.ReadyForTests(true);
+		try { BANNER.ShowRewardedVideo(r => answer = r); }
+		finally { UnityEngine.Advertisements.Advertisement.ReadyForTests(false); }
+		Assert.Equal(-1, answer);
+	}
+
+	[Fact]
+	public void AnInterstitialThatCannotLoadOnShowLetsLaterRequestsThrough()
+	{
+		ObjBase.initROOT();
+		BANNER.ShowInterstitial();
+		Frames(1);
+		int requests = 0;
+		Action<string, string> failed = delegate { requests++; };
+		Prime31.ChartboostAndroidManager.didFailToCacheInterstitialEvent += failed;
+		try
+		{
+			BANNER.RequestInterstitial();
+			Frames(1);
+		}
+		finally { Prime31.ChartboostAndroidManager.didFailToCacheInterstitialEvent -= failed; }
+		Assert.Equal(1, requests);
+	}
+
+	[Fact]
 	public void WithoutProvidersVideosAnswerAtOnce()
 	{
 		int rewarded = 0, skippable = 0;
@@ -78,16 +107,16 @@ public class ServicesTests : GameTest
 		ACCOUNT.AddResults(level.id, 2);
 		FLURRY.levelComplete(level.id, 3, 10, 30f, 0);
 		FLURRY.levelFailed(level.id);
-		Assert.Equal(new[] { "Scene Start", "Scene Start", "First-pass", "Scene Complete", "Scene Complete", "Fail" },
+		Assert.Equal(new[] { "Scene Start", "First-pass", "Scene Complete", "Scene Complete", "Fail" },
 			log.ConvertAll(e => e.Key).ToArray());
-		Assert.Equal(level.id, log[0].Value["value"]);
-		Assert.Equal("1", log[1].Value["index"]);
-		Assert.Equal(ACCOUNT.GetMoney().ingame.ToString(), log[2].Value["ingame"]);
+		Assert.Equal(level.id, log[0].Value["id"]);
+		Assert.Equal("1", log[0].Value["index"]);
+		Assert.Equal(ACCOUNT.GetMoney().ingame.ToString(), log[1].Value["ingame"]);
 
-		// An unknown level only gets the plain event.
+		// An unknown level gets the plain event.
 		log.Clear();
 		FLURRY.levelAbort("no-such-level");
-		Assert.Single(log);
+		Assert.Equal("no-such-level", Assert.Single(log).Value["value"]);
 	}
 
 	[Fact]
@@ -137,6 +166,18 @@ public class ServicesTests : GameTest
 		}
 		Assert.Equal(0, Manager.Instance.badge);
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void APastCollectionReminderKeepsTheOneNearIt()
+	{
+		ObjBase.initROOT();
+		List<RecordCollection> cols = COLLECTIONS.GetList();
+		// The first reminder is due in 30 minutes, the second one's time passed 10 minutes ago.
+		ACCOUNT.StartCollection(cols[0]).start_date = DateTime.UtcNow.AddSeconds(3600 + 1800 - cols[0].duration).ToFileTimeUtc();
+		ACCOUNT.StartCollection(cols[1]).start_date = DateTime.UtcNow.AddSeconds(3600 - 600 - cols[1].duration).ToFileTimeUtc();
+		NotificationsManager.Push();
+		Assert.Single(Scheduled.FindAll(n => n.id / 100 == 3));
 	}
 
 	[Theory]
@@ -191,12 +232,15 @@ public class ServicesTests : GameTest
 	sealed class ConfigHost : WebRequest, IWebRequestCreate
 	{
 		public static string body;
+		// When set, an answer waits until it is signalled.
+		public static ManualResetEvent gate;
 
 		public WebRequest Create(Uri uri) { return new ConfigHost(); }
 		public override int Timeout { get; set; }
 
 		public override WebResponse GetResponse()
 		{
+			if (gate != null) gate.WaitOne();
 			if (body == null) throw new WebException("404");
 			return new Answer();
 		}
@@ -242,6 +286,34 @@ public class ServicesTests : GameTest
 			Restart();
 			LoadBalance();
 		}
+		Assert.Equal(lrt, BALLANCE.LIFE_RESTORE_TIME);
+	}
+
+	[Fact]
+	public void ABalanceDownloadLaterThanTheTimeoutIsDropped()
+	{
+		int lrt = BALLANCE.GetBaseBallance().lrt;
+		RecordData config = XMLStoreClass.Clone(BALLANCE.GetBaseBallance());
+		config.lrt = 77;
+		int done = 0;
+		ConfigHost.body = XMLStoreClass.ToStringEncrypted(config);
+		ConfigHost.gate = new ManualResetEvent(false);
+		try
+		{
+			ObjBase.initROOT();
+			BALLANCE.Load(() => done++);
+			Frames(60);
+			Assert.Equal(1, done);
+			ConfigHost.gate.Set();
+			for (int i = 0; i < 100; i++) { Thread.Sleep(5); Frames(1, 0.001f); }
+		}
+		finally
+		{
+			ConfigHost.gate.Set();
+			ConfigHost.gate = null;
+			ConfigHost.body = null;
+		}
+		Assert.Equal(1, done);
 		Assert.Equal(lrt, BALLANCE.LIFE_RESTORE_TIME);
 	}
 
