@@ -199,9 +199,13 @@ public class ACCOUNT : XMLStoreClass
 	}
 
 	public static void SetSpendLifeTime () {
+		SetSpendLifeTime (DateTime.UtcNow);
+	}
+
+	public static void SetSpendLifeTime (DateTime time) {
 		if (account == null)
 			account = new ACCOUNT ();
-		account.record.life_spend_time = DateTime.UtcNow.ToFileTimeUtc ();
+		account.record.life_spend_time = time.ToFileTimeUtc ();
 	}
 
 	public static void AddLife () {

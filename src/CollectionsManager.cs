@@ -181,9 +181,10 @@ public class CollectionsManager:MonoBehaviour
 
     private static void ShowNewComplete()
     {
-        if (onShowNewComplete != null)
-            onShowNewComplete();
-        // Cleared after the call so a callback fires at most once.
+        Action callback = onShowNewComplete;
+        // Cleared before the call so a callback fires at most once and one stored by the call stays.
         onShowNewComplete = null;
+        if (callback != null)
+            callback();
     }
 }

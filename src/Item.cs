@@ -585,16 +585,18 @@ public class Item : TouchObject
 	{
 		transform.position = state.place;
 		isActivated = state.activated;
-		// An activated item jumps to its finished pose and hides its parts. Otherwise it returns
-		// to idle.
+		// An activated item jumps to its finished pose and hides its parts, with or without an
+		// animator. Otherwise it returns to idle.
 		if(GetAnimator()!=null) {
 			if(isActivated) {
 				GetAnimator().SetTrigger(state_activated);
-				HideOnComplete();
 			}
 			else {
 				GetAnimator().SetTrigger(state_idle);
 			}
+		}
+		if(isActivated) {
+			HideOnComplete();
 		}
 		// Active state is applied last, after the animator triggers are set.
 		gameObject.SetActive(state.enabled);

@@ -63,9 +63,10 @@ public class LifeManager : MonoBehaviour {
 		
 		if( countLifesRestored > 0 ) {
 			ACCOUNT.AddLife(countLifesRestored);
-			// The spend time is reset only while below the cap, so the next life counts from now.
+			// The spend time moves on by the restored periods only while below the cap, so the time
+			// already counted toward the next life is kept.
 			if( ACCOUNT.GetLife() < 5 ) {
-				ACCOUNT.SetSpendLifeTime();
+				ACCOUNT.SetSpendLifeTime(ACCOUNT.GetLifeSpendDate().AddSeconds(countLifesRestored * BALLANCE.LIFE_RESTORE_TIME));
 			}
 		}
 	}

@@ -138,10 +138,9 @@ public class LocalizationLoader
 					s1 = String.Empty;
 					val = null;
 				}
-				else if( strData[i] == '}' )
+				else if( strData[i] == '}' && s1 != null )
 				{
-					// A '}' outside any braces uses a null key, which Dictionary rejects with an
-					// exception.
+					// A '}' outside any braces is skipped.
 					if( !dict.ContainsKey( s1 ) )
 					{
 						// A key with no comma is stored with a null value.

@@ -529,7 +529,7 @@ public class Location : MonoBehaviour {
 		interFace.gameObject.SetActive(true);
 		if( itemToActivate != null && itemToActivate.person_ids != null ) {
 			// Only the first listed person speaks the completion message.
-			Person pers = GetPerson( itemToActivate.person_ids[0] );
+			Person pers = itemToActivate.person_ids.Count > 0 ? GetPerson( itemToActivate.person_ids[0] ) : null;
 			String tools = RecordLocalization.getStringLoc("txt_found").getString();
 			OutCloud( itemToActivate.MessageComplete, null,  tools, itemToActivate.GetAwardTools(), null, pers, null );
 			formCloud.OnCloseEvent.AddListener( OutCompleteMessageClosed );

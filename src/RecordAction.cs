@@ -71,9 +71,8 @@ public class RecordAction
 	/// </summary>
 	int CalcCostLast()
 	{
-		// Reads the current location, not the action's own one; it matches only when this action
-		// belongs to the current location.
-		RecordLocation loc = Location.GetCurrLocation();
+		// Reads the action's own location, whichever location is current.
+		RecordLocation loc = LOCATIONS.GetLocationByActionId(id);
 		int cost_summ = loc.GetActionsCostSumm();
 		int levels_count = loc.GetMatch3Levels().Count;
 		int cost = 0;

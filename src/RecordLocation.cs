@@ -158,7 +158,7 @@ public class RecordLocation
 		return null;
 	}
 
-	public string ToString()
+	public override string ToString()
     {
 		return "{" + "id=" + this.id + ", scene_name=" + this.scene_name + " completed=" + IsComplete() + "}";
 	}

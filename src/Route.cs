@@ -118,8 +118,8 @@ public class Route : MonoBehaviour
 		Matrix4x4 tm = this.transform.localToWorldMatrix;
 		Vector3 pointWTo = tm.MultiplyPoint(pointTo);
 		Vector3 pointWFrom = tm.MultiplyPoint(pointFrom);
-		// This debug line uses local points while the line object below uses world points.
-		Debug.DrawLine(pointFrom, pointTo, Color.red, 30.0f);
+		// The debug line and the line object below both use world points.
+		Debug.DrawLine(pointWFrom, pointWTo, Color.red, 30.0f);
 
 		if (null != lineProto)
 		{

@@ -33,6 +33,18 @@ public class GameplayTests : GameTest
 	}
 
 	[Fact]
+	public void LastActionCostsTheRestOfItsOwnLocationWhereverThePlayerIs()
+	{
+		RecordLocation loc = LOCATIONS.GetRecordLocation("loc_2");
+		Location.SetCurrLocation(LOCATIONS.GetRecordLocation("loc_0"));
+		int sum = 0;
+		foreach (string id in loc.action_ids)
+			sum += LOCATIONS.GetAction(id).GetCost();
+		Location.SetCurrLocation(null);
+		Assert.Equal(loc.GetMatch3Levels().Count, sum);
+	}
+
+	[Fact]
 	public void ToolsAreSavedAndReadBack()
 	{
 		ACCOUNT.AddTool(ToolType.KEY_GATES);
@@ -96,6 +108,20 @@ public class GameplayTests : GameTest
 		Frames(1);
 		Assert.Equal(pers.transform.position, again.transform.position);
 		Location.SetCurrLocation(null);
+	}
+
+	[Fact]
+	public void ActivatedItemWithoutAnimatorHidesItsPartsWhenRestored()
+	{
+		Location.SetCurrLocation(LOCATIONS.GetRecordLocation("loc_1"));
+		RecordItemState state = new RecordItemState() { id = "item", activated = true, enabled = true };
+		ACCOUNT.SetLocationState(new RecordLocationState() { location_id = "loc_1", items = new List<RecordItemState>() { state } });
+		Item item = new GameObject("item").AddComponent<Item>();
+		item.hideOnComplete = new GameObject[] { Child(item.gameObject, "part") };
+		Frames(1);
+		Location.SetCurrLocation(null);
+		Assert.True(item.IsActivated());
+		Assert.False(item.hideOnComplete[0].activeSelf);
 	}
 
 	static void AddNode(Route route, string name, float x, float z)

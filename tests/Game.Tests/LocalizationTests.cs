@@ -49,11 +49,13 @@ public class LocalizationTests : GameTest
 	public void LocalFileOverridesBuiltInText()
 	{
 		PUBLIC.language = Language.English;
-		File.WriteAllText("localization.English.txt", "{TXT_NO, NOPE\\nNEVER},\n{no-such-key, x}", Encoding.UTF8);
+		// A '}' after an entry has closed is skipped.
+		File.WriteAllText("localization.English.txt", "{TXT_NO, NOPE\\nNEVER}},\n{no-such-key, x}", Encoding.UTF8);
 		ObjBase.initROOT();
 		try
 		{
 			Assert.Equal("NOPE\nNEVER", Text("TXT_NO"));
+			Assert.Empty(Host.Exceptions);
 			Assert.Equal("НЕТ", RecordLocalization.getStringLoc("TXT_NO").GetString(Language.Russian, Language.English));
 		}
 		finally

@@ -29,7 +29,7 @@ public class ProgressTests : GameTest
 		Predicate<ScheduledNotification> life = delegate(ScheduledNotification n) { return n.id == 100; };
 		Assert.True(Manager.Instance.scheduled.Find(life).triggerInSeconds >= BALLANCE.LIFE_RESTORE_TIME - 5);
 
-		// No call stores an older spend time, so the restore time is cut to a second.
+		// Rather than wait out the restore time, it is cut to a second.
 		RecordData data = BALLANCE.GetBallance();
 		int restore = data.lrt;
 		data.lrt = 1;
@@ -37,6 +37,19 @@ public class ProgressTests : GameTest
 		Assert.Equal(5, ACCOUNT.GetLife());
 		Assert.Null(Manager.Instance.scheduled.Find(life));
 		Assert.Empty(Host.Exceptions);
+	}
+
+	[Fact]
+	public void LivesBackAfterAnAbsenceKeepTheTimeTowardTheNextOne()
+	{
+		ObjBase.initROOT();
+		for (int i = 0; i < 3; i++)
+			ACCOUNT.SpendLife();
+		int restore = BALLANCE.LIFE_RESTORE_TIME;
+		ACCOUNT.SetSpendLifeTime(DateTime.UtcNow.AddSeconds(-2.5 * restore));
+		Frames(1);
+		Assert.Equal(4, ACCOUNT.GetLife());
+		Assert.InRange(LifeManager.GetLifeSeconds(), restore / 2 - 5, restore / 2 + 5);
 	}
 
 	[Fact]
@@ -222,15 +235,18 @@ public class ProgressTests : GameTest
 		MenuCollection done = CollectionMenu("MENU-COLLECTION-COMPLETE");
 		RecordCollection cracker = OpenCracker();
 		int shown = 0;
-		CollectionsManager.CheckAndShow(delegate { shown++; });
+		// The start menu's completion shows the next menu, as a caller may chain them.
+		CollectionsManager.CheckAndShow(delegate
+		{
+			shown++;
+			ACCOUNT.AddTool(cracker.required_tools);
+			CollectionsManager.CheckAndShow(delegate { shown++; });
+		});
 		Assert.True(start.IsActive());
 		Assert.False(ACCOUNT.GetCollectionState(cracker.id).complete);
 		start.OnClose();
 		Frames(6);
 		Assert.Equal(1, shown);
-
-		ACCOUNT.AddTool(cracker.required_tools);
-		CollectionsManager.CheckAndShow(delegate { shown++; });
 		Assert.True(done.IsActive());
 		done.OnTake();
 		Frames(20);
