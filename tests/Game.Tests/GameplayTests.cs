@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
 using Xunit;
 
 // Location story rules (issue 8) and a person walking a location's route to an item.
@@ -122,6 +124,60 @@ public class GameplayTests : GameTest
 		Location.SetCurrLocation(null);
 		Assert.True(item.IsActivated());
 		Assert.False(item.hideOnComplete[0].activeSelf);
+	}
+
+	// A location of one item with no person listed, whose action was done in its level: the
+	// intro comes from Resources as its prefab would, the cloud and the HUD are in the scene.
+	[Fact]
+	public void ItemDoneInItsLevelThatAnyoneMayReachAwardsItsToolsOnReturn()
+	{
+		ObjBase.initROOT();
+		ACCOUNT.AddActionCompleted("action0-3");
+		Location.SetCurrLocation(LOCATIONS.GetLocationByActionId("action0-3"));
+		((GameObject)Resources.Load("MENU-INTRO-LOCATION")).AddComponent<MenuIntroUI>().gameObject.AddComponent<Animator>();
+		GameObject form = new GameObject("FormCloud");
+		form.SetActive(false);
+		FormCloud cloud = form.AddComponent<FormCloud>();
+		form.AddComponent<Animator>();
+		form.AddComponent<RectTransform>();
+		cloud.hidable = true;
+		cloud.frame = Child(form, "frame");
+		cloud.frame.AddComponent<RectTransform>();
+		cloud.textMessage = Child<Text>(form, "text");
+		cloud.toolsTitle = Child<Text>(form, "tools");
+		cloud.buttonCost = Child<ButtonCost>(form, "cost");
+		cloud.OnCloseEvent = new UnityEvent();
+		form.SetActive(true);
+		GameObject cam = new GameObject("camera");
+		cam.tag = "MainCamera";
+		cam.AddComponent<Camera>();
+		cam.AddComponent<CameraRotor3D>();
+		GameObject hud = Child(ObjBase.ROOT, "INTERFACE");
+		hud.SetActive(false);
+		InterfaceUI ui = hud.AddComponent<InterfaceUI>();
+		hud.AddComponent<RectTransform>();
+		ui.effectStarProtos = new GameObject[0];
+		ui.itemControlProto = new GameObject("control").AddComponent<ControlItem>();
+		ui.itemControlProto.gameObject.AddComponent<RectTransform>();
+		hud.SetActive(true);
+		Item item = new GameObject("item").AddComponent<Item>();
+		item.id = "action0-3";
+		item.person_ids = new List<string>();
+		item.cameraView = new GameObject("view").AddComponent<Camera>();
+		GameObject scene = new GameObject("location");
+		scene.SetActive(false);
+		Location location = scene.AddComponent<Location>();
+		location.items = new Item[] { item };
+		location.persons = new Person[0];
+		location.autofocus = false;
+		scene.SetActive(true);
+		Frames(20);
+		GameObject.Find("MENU-INTRO-LOCATION").GetComponent<MenuIntroUI>().OnOk();
+		Frames(80);
+		Location.SetCurrLocation(null);
+		Assert.True(item.IsActivated());
+		Assert.True(ACCOUNT.HasTool(ToolType.UNLOCKER));
+		Assert.Empty(Host.Exceptions);
 	}
 
 	static void AddNode(Route route, string name, float x, float z)
