@@ -68,6 +68,18 @@ public class Match3Tests : GameTest
 	}
 
 	[Fact]
+	public void ABoosterGotMidLevelTakesItsPlaceInTheBar()
+	{
+		GameMatch3 game = Level("scene1-1");
+		Start(game);
+		ControlWeapon bar = ObjBase.findWithNameDeep(game.gameObject, "WEAPON").GetComponent<ControlWeapon>();
+		ACCOUNT.AddWeapon(Match3Item.Type.BARASH, 1);
+		Frames(2);
+		// the only booster shown moves to the bar's centre, halfway between its first and last slots
+		Assert.Equal(200f, bar.GetItem(Match3Item.Type.BARASH).transform.localPosition.x, 1);
+	}
+
+	[Fact]
 	public void ACraftLevelWithOnlyItsPlacedCraftTakesThatCraftAsItsPrototype()
 	{
 		GameObject items = new GameObject("ITEMS");
