@@ -146,21 +146,21 @@ public class NotificationsManager : MonoBehaviour
 						if(result.Count > 0) {
 							for(int n = 0; n < result.Count; n++) {
 								RecordNotification other = result[n];
-								// This one is dropped when a nearby entry is not later; otherwise,
-								// once it is kept, the later nearby entries are removed.
+								// This one is dropped when a nearby entry is not later.
 								if(Mathf.Abs(seconds - other.seconds) < 60 * 60 && seconds >= other.seconds) {
 									allowed = false;
 									break;
 								}
 							}
-							for(int n = 0; seconds >= 5 && allowed && n < result.Count; n++) {
+						}
+						if(seconds >= 5 && allowed) {
+							// Once this one is kept, the later nearby entries are removed.
+							for(int n = 0; n < result.Count; n++) {
 								if(Mathf.Abs(seconds - result[n].seconds) < 60 * 60) {
 									result.RemoveAt(n);
 									n--;
 								}
 							}
-						}
-						if(seconds >= 5 && allowed) {
 							string titleName = RecordLocalization.getStringLoc(record.title_key).getString();
 							string messageStr = RecordLocalization.getStringLoc ("notify-collection-info").getString();
 							messageStr = messageStr.Replace("#", titleName);

@@ -70,7 +70,6 @@ public class ObjectJump : TouchObject {
 	}
 	public void StartJump(){
 		if (!onJump) {
-			stopJump = false;
 			onTapAction ();
 			playAudio (audioAction);
 		}

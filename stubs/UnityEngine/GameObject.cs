@@ -146,9 +146,8 @@ namespace UnityEngine
 
 		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			List<T> r = new List<T>();
-			Collect(r, includeInactive);
-			return r.Count > 0 ? r[0] : default(T);
+			T[] all = GetComponentsInChildren<T>(includeInactive);
+			return all.Length > 0 ? all[0] : default(T);
 		}
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false)
