@@ -86,7 +86,7 @@ public class ToolCell : MonoBehaviour
 	void Redraw(bool has)
 	{
 		if (icon == null)
-			icon = GetComponentInChildren<UnityEngine.UI.Image> ();
+			icon = GetComponentInChildren<UnityEngine.UI.Image> (true);
 
 		Sprite sp = ToolManager.GetSprite (tool);
 		icon.sprite = sp;

@@ -73,10 +73,14 @@ public class GameplayTests : GameTest
 		cloud.buttonCost = Child<ButtonCost>(go, "button");
 		cloud.toolsTitle = Child<Text>(go, "tools-title");
 		cloud.toolsContainer = Child(go, "tools");
+		// The second cell's icon is left to ToolCell's own lookup of its child Image.
+		Image icon = null;
 		for (int i = 0; i < 2; i++)
 		{
 			ToolCell cell = Child<ToolCell>(cloud.toolsContainer, "tool");
-			cell.icon = Child<Image>(cell.gameObject, "icon");
+			icon = Child<Image>(cell.gameObject, "icon");
+			if (i == 0)
+				cell.icon = icon;
 		}
 		go.SetActive(true);
 
@@ -86,6 +90,7 @@ public class GameplayTests : GameTest
 		Assert.True(cloud.toolsContainer.activeSelf);
 		Assert.Equal(ToolType.TOY_RABBIT, cloud.GetTools()[1].GetTool());
 		Assert.True(cloud.GetTools()[1].gameObject.activeSelf);
+		Assert.Same(icon, cloud.GetTools()[1].icon);
 	}
 
 	[Theory]
