@@ -112,8 +112,8 @@ public class CameraRotor3D : TouchObject
         Vector3 x = viewPoint - newDir;
         x.y = transform.position.y;
 
-        Vector3 procascaPos = viewPoint + dY * Vector3.up;
-        Quaternion R = Quaternion.LookRotation(procascaPos - x);
+        Vector3 lookPoint = viewPoint + dY * Vector3.up;
+        Quaternion R = Quaternion.LookRotation(lookPoint - x);
         
         onFocusComplete = onComplete;
         if (dt > 0)

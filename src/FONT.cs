@@ -57,10 +57,10 @@ public class FONT : MonoBehaviour {
 	}
 	
 	public static string getPicName(char fontChar) {
-		int num = (int)fontChar;
-		string str = num.ToString();
-		if (num < 1000) str = "0" + num.ToString();
-		if (num < 100) str = "00" + num.ToString();
+		int code = (int)fontChar;
+		string str = code.ToString();
+		if (code < 1000) str = "0" + code.ToString();
+		if (code < 100) str = "00" + code.ToString();
 		str = "font-" + str + ".png";
 		return str;
 	}
@@ -69,9 +69,9 @@ public class FONT : MonoBehaviour {
 	public static Vector2 getSpaceSize(int size) { return getSpaceSize(size, BASE, SIZE_BASE); }
 	public static Vector2 getSpaceSize(int size, string baseName, int sizeBase) {
 		TextureMapPlist map = ResourceManager.getAtlas(baseName);
-		Vector2 size_ = map.getItem(getPicName('I')).spriteSize;
+		Vector2 baseSpaceSize = map.getItem(getPicName('I')).spriteSize;
 		float scale = (float)size / sizeBase;
-		return size_ * scale;
+		return baseSpaceSize * scale;
 	}
 	
 	private static char spaceX = System.Convert.ToChar(160);

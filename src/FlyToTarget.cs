@@ -38,12 +38,12 @@ public class FlyToTarget : ObjBase
     this.onCompleteParam = onCompleteParam;
 
     // The end position keeps this object's own z so the move stays in its plane.
-    Vector3 target2 = target;
-    target2.z = transform.position.z;
-    Vector3[] path = GetCurvePath(transform.position, target2);
+    Vector3 endPosition = target;
+    endPosition.z = transform.position.z;
+    Vector3[] path = GetCurvePath(transform.position, endPosition);
 
     // iTween calls goToComplete by name through SendMessage when the move ends.
-    iTween.MoveTo(gameObject, iTween.Hash("position", target2, "path", path, "movetopath", true, "time", dt, "easetype", easeType, "oncomplete", "goToComplete"));
+    iTween.MoveTo(gameObject, iTween.Hash("position", endPosition, "path", path, "movetopath", true, "time", dt, "easetype", easeType, "oncomplete", "goToComplete"));
     iTween.ScaleTo(gameObject, iTween.Hash("scale", gameObject.transform.localScale * scaleTo, "time", dt, "easetype", easeType));
     if (rotate)
     {

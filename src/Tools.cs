@@ -111,13 +111,13 @@ public class ToolCell : MonoBehaviour
 			icon.sprite = SpriteManager.GetItemIcon (boosterType);
 
 			// A negative weapon count is treated as zero before it is added to the global score.
-			int hasWpnl = Mathf.Max(0, ACCOUNT.GetWeapon (boosterType));
+			int hasWeapon = Mathf.Max(0, ACCOUNT.GetWeapon (boosterType));
 			int hasGS = ACCOUNT.GetGlobalScore( ).GetScore (boosterType);
 
 			// The fallback total is only written to the local copy; the hasCount field keeps the
 			// value that was passed in.
 			if (hasCount <= 0)
-				hasCount = hasWpnl + hasGS;
+				hasCount = hasWeapon + hasGS;
 
 			if (textCount != null)
 			{
@@ -266,21 +266,21 @@ public class Tools
                     // With long labels the form is chosen by the last digit: 0 or 5-9 takes form
                     // 3, 2-4 takes form 2, and 1 keeps form 1. Teens are not handled, so 12 takes
                     // form 2.
-                    int a = days % 10;
-                    int b = hours % 10;
+                    int dayDigit = days % 10;
+                    int hourDigit = hours % 10;
 
-                    if (a == 0)
+                    if (dayDigit == 0)
                         s_days = RecordLocalization.getStringLoc("days_long_3").getString();
-                    else if (a > 1 && a < 5)
+                    else if (dayDigit > 1 && dayDigit < 5)
                         s_days = RecordLocalization.getStringLoc("days_long_2").getString();
-                    else if (a >= 5)
+                    else if (dayDigit >= 5)
                         s_days = RecordLocalization.getStringLoc("days_long_3").getString();
 
-                    if (b == 0)
+                    if (hourDigit == 0)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
-                    else if (b > 1 && b < 5)
+                    else if (hourDigit > 1 && hourDigit < 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_2").getString();
-                    else if (b >= 5)
+                    else if (hourDigit >= 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
                 }
 
@@ -300,13 +300,13 @@ public class Tools
 
                 if (longLabels)
                 {
-                    int b = hours % 10;
+                    int hourDigit = hours % 10;
 
-                    if (b == 0)
+                    if (hourDigit == 0)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
-                    else if (b > 1 && b < 5)
+                    else if (hourDigit > 1 && hourDigit < 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_2").getString();
-                    else if (b >= 5)
+                    else if (hourDigit >= 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
                 }
 
@@ -322,11 +322,11 @@ public class Tools
         }
         else if (timeSec > 60)
         {
-            int num = Mathf.FloorToInt(timeSec / 60);
+            int minutes = Mathf.FloorToInt(timeSec / 60);
             // The seconds are rounded up, so 119.5 s gives "01:60" instead of "02:00".
-            int num2 = Mathf.CeilToInt(timeSec - num * 60);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * 60);
 
-            strBlr.Append(string.Format("{0:D2}", num));
+            strBlr.Append(string.Format("{0:D2}", minutes));
             if (doubleDot)
             {                
                 strBlr.Append(":");
@@ -335,7 +335,7 @@ public class Tools
             {
                 strBlr.Append(" ");
             }
-            strBlr.Append(string.Format("{0:D2}", num2));
+            strBlr.Append(string.Format("{0:D2}", seconds));
         }
         else
         {
@@ -386,11 +386,11 @@ public class Tools
         }
         else if (timeSec > 60)
         {
-            int num = Mathf.FloorToInt(timeSec / 60);
-            int num2 = Mathf.CeilToInt(timeSec - num * 60);
+            int minutes = Mathf.FloorToInt(timeSec / 60);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * 60);
 
-            part1 = num.ToString("00");
-            part2 = num2.ToString("00");
+            part1 = minutes.ToString("00");
+            part2 = seconds.ToString("00");
         }
         else
         {

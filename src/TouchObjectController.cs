@@ -319,9 +319,9 @@ public class TouchObjectController : MonoBehaviour
 		
 		// Path length in inches. Example: 80 px of travel at 320 dpi gives 0.25, above the 0.2
 		// limit, so the press counts as a swipe and its pending taps are dropped.
-		float h = slideTouch / Screen.dpi;
+		float slideInches = slideTouch / Screen.dpi;
 		//пройденный путь пальцем больше 0.2
-		if (h > 0.2f) {
+		if (slideInches > 0.2f) {
 			lastTapIDs.Clear ();
 		} else {
 			lastTapIDs.Add (tapIDs.GetList ());
