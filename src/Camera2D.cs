@@ -17,11 +17,11 @@ class Camera2D : MonoBehaviour {
     }
 
     float getTargetScreenWidth() {
-        return (float)targetWidth;
+        return targetWidth;
     }
 
     float getTargetScreenHeight() {
-        return (float)targetHeight;
+        return targetHeight;
     }
 
     void SetUniform() {

@@ -505,7 +505,7 @@ public class ObjBase : MonoBehaviour
 		{		
 			// Adds a space before every third reversed digit, including the first; reversing back
 			// gives "1 234 567 " for 1234567, with a trailing space.
-			if (i - Mathf.FloorToInt((float)(i / 3)) * 3 == 0)
+			if (i - Mathf.FloorToInt(i / 3) * 3 == 0)
 				r += " ";
 			
 			r += v[i];

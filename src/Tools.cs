@@ -364,12 +364,12 @@ public class Tools
 
                 StringBuilder sb = new StringBuilder();
 
-                sb.Append(days.ToString() as string);
+                sb.Append(days.ToString());
                 sb.Append(s_days);
                 sb.Append(" ");
                 if (hours < 10)
                     sb.Append("0");
-                sb.Append(hours.ToString() as string);
+                sb.Append(hours.ToString());
                 sb.Append(s_hours);
 
                 part1 = sb.ToString();
