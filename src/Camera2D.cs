@@ -36,7 +36,6 @@ class Camera2D : MonoBehaviour {
     /// 1920x1080 it is 288.
     /// </summary>
     public float getViewSize() {
-        float targetSize = 0.5f * targetWidth * Screen.height / Screen.width;
-        return targetSize ;
+        return 0.5f * targetWidth * Screen.height / Screen.width;
     }
 }

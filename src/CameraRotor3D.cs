@@ -48,10 +48,9 @@ public class CameraRotor3D : TouchObject
         // the vertical axis through the origin.
         viewPoint.y = transform.position.y + transform.position.z * Mathf.Tan(Mathf.PI * transform.rotation.eulerAngles.x / 180);
         Vector3 center = new Vector3(-transform.position.x, -transform.position.y, -transform.position.z);
-        float tmpAngle = CalcAngle(center);
         // Snaps the camera onto the orbit circle at its current bearing so later RotateTo calls
         // start from a consistent angle.
-        RotateTo(tmpAngle * Mathf.PI / 180f, dY);
+        RotateTo(CalcAngle(center) * Mathf.PI / 180f, dY);
     }
 
     float getScreenRate()

@@ -92,8 +92,7 @@ public class FlyToTarget : ObjBase
       go.transform.SetParent(parent != null ? parent : target.transform.parent);
       go.transform.localScale = proto.transform.localScale;
       go.SetActive(true);
-      FlyToTarget ee = go.AddComponent<FlyToTarget>();
-      ee.goTo(target, scaleTo, dt, onCompleteAction, onCompleteParam);
+      go.AddComponent<FlyToTarget>().goTo(target, scaleTo, dt, onCompleteAction, onCompleteParam);
       // A LayoutElement would let a layout group pull the copy back into place during the flight.
       var le = go.GetComponent<LayoutElement>();
       if (le != null)
@@ -104,8 +103,6 @@ public class FlyToTarget : ObjBase
       if (rt != null)
       {
         var prevRT = proto.GetComponent<RectTransform>();
-        var vM = rt.anchoredPosition;
-        vM.Set(0.5f, 0.5f);
         // Centered anchors with offsets sized from the prototype's rect keep the copy at the
         // prototype's size instead of stretching with its new parent.
         rt.anchorMax = rt.anchorMin = Vector2.one * 0.5f;

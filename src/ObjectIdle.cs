@@ -29,8 +29,7 @@ public class ObjectIdle : ObjBase {
 	void Update (){
 		if (Time.time >= nextClipTime && clips.Length > 0) {
 			nextClipTime = getNextClipTime();
-			int n = rndClip.GetRandom();
-			PlayAnimation(anime, clips[n]);
+			PlayAnimation(anime, clips[rndClip.GetRandom()]);
 		} else if (!anime.isPlaying) {
 			PlayAnimation(anime, clipIdle);
 		}

@@ -52,8 +52,7 @@ public class Sprite2DFullScreen : ObjBase
         // Converts the screen point at the top-right corner (Screen.width, Screen.height) to world
         // coordinates.
         Vector3 world = TouchObject.screenToWorld3(new Vector3(Screen.width, Screen.height, 0));
-        Vector2 size = new Vector2(world.x, world.y);
-        return size;
+        return new Vector2(world.x, world.y);
     }
 
     // Update is called once per frame

@@ -449,8 +449,6 @@ public class Tools
     {
         if (val >= 10000)
         {
-            StringBuilder strBlr = new StringBuilder();
-
             if (val >= 1000000)
             {
                 return FloatToString(val / 1000000f, 3, "M");
@@ -505,7 +503,6 @@ public class Tools
 
         Vector2 posInScreen = PosInScreen(objInCanvas);
 
-        Vector3 posInWorld = Camera.main.ScreenToWorldPoint(posInScreen + new Vector2(Screen.width, Screen.height) / 2f);
-        return posInWorld;
+        return Camera.main.ScreenToWorldPoint(posInScreen + new Vector2(Screen.width, Screen.height) / 2f);
     }
 }
