@@ -296,7 +296,7 @@ public class Tools
             else
             {
                 int hours = Mathf.FloorToInt(timeSec / hourSecs);
-                int minutes = Mathf.FloorToInt((timeSec / 60) - (hours * 60));
+                int minutes = Mathf.FloorToInt((timeSec / minSecs) - (hours * 60));
 
                 if (longLabels)
                 {
@@ -320,11 +320,11 @@ public class Tools
                 strBlr.Append(s_mins);
             }
         }
-        else if (timeSec > 60)
+        else if (timeSec > minSecs)
         {
-            int minutes = Mathf.FloorToInt(timeSec / 60);
+            int minutes = Mathf.FloorToInt(timeSec / minSecs);
             // The seconds are rounded up, so 119.5 s gives "01:60" instead of "02:00".
-            int seconds = Mathf.CeilToInt(timeSec - minutes * 60);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * minSecs);
 
             strBlr.Append(string.Format("{0:D2}", minutes));
             if (doubleDot)
@@ -378,16 +378,16 @@ public class Tools
             else
             {
                 int hours = Mathf.FloorToInt(timeSec / hourSecs);
-                int minutes = Mathf.FloorToInt((timeSec / 60) - (hours * 60));
+                int minutes = Mathf.FloorToInt((timeSec / minSecs) - (hours * 60));
 
                 part1 = hours.ToString();
                 part2 = minutes.ToString("00");
             }
         }
-        else if (timeSec > 60)
+        else if (timeSec > minSecs)
         {
-            int minutes = Mathf.FloorToInt(timeSec / 60);
-            int seconds = Mathf.CeilToInt(timeSec - minutes * 60);
+            int minutes = Mathf.FloorToInt(timeSec / minSecs);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * minSecs);
 
             part1 = minutes.ToString("00");
             part2 = seconds.ToString("00");
