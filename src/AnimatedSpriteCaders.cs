@@ -54,18 +54,18 @@ public class AnimatedSpriteCaders : TouchObject {
 	}
 	protected override void Update_This(){
 		if(dir!=0 && !switchOnTap){
-			float t1 = Time.time - lastCaderTime;
-			float t2 = caderDelay;
+			float deltaTime = Time.time - lastCaderTime;
+			float delay = caderDelay;
 			// The last frame (topIndex) and the first frame after a loop wrap each use their own
 			// hold time instead of caderDelay.
 			if(currIndex == topIndex){
-				t2 = lastCaderDelay;
+				delay = lastCaderDelay;
 			}
 			if(currIndex == 0 && isLoopDelay){
-				t2 = loopDelay;
+				delay = loopDelay;
 			}
 			
-			if(t1 >= t2 || switchOnTap){
+			if(deltaTime >= delay || switchOnTap){
 				switchCader();
 			}
 		}
@@ -143,10 +143,10 @@ public class AnimatedSpriteCaders : TouchObject {
 		}
 	}
 	public bool isPlaying(){
-		bool isP = false;
+		bool playing = false;
 		if(dir != 0){
-			isP = true;
+			playing = true;
 		}
-		return isP;
+		return playing;
 	}
 }

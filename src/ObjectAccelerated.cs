@@ -84,22 +84,22 @@ public class ObjectAccelerated : TouchObject
 				if (isGlobalTouch()  && getTouchPointScreen() != NULL_VECTOR2)
 				{
 					// recupera ponto anterior de clique
-					Vector2 t = getTouchPointScreen();
+					Vector2 touchPoint = getTouchPointScreen();
 					if (lastTouchPoint != NULL_VECTOR2)
 					{
 						// calcula vertor do movimento
-						Vector2 m = t - lastTouchPoint;
+						Vector2 move = touchPoint - lastTouchPoint;
 						// The drag delta is divided by half the screen size, so dragging from the
 						// center to an edge gives 1.
-						m.x /= Screen.width / 2f;
-						m.y /= Screen.height / 2f;
+						move.x /= Screen.width / 2f;
+						move.y /= Screen.height / 2f;
 						
-						a = screenToWorld3(m);
+						a = screenToWorld3(move);
 					}
 					else
 					{
 						//first hit, setup point
-						lastTouchPoint = t;
+						lastTouchPoint = touchPoint;
 					}
 				}
 				else
