@@ -111,13 +111,13 @@ public class ToolCell : MonoBehaviour
 			icon.sprite = SpriteManager.GetItemIcon (boosterType);
 
 			// A negative weapon count is treated as zero before it is added to the global score.
-			int hasWpnl = Mathf.Max(0, ACCOUNT.GetWeapon (boosterType));
+			int hasWeapon = Mathf.Max(0, ACCOUNT.GetWeapon (boosterType));
 			int hasGS = ACCOUNT.GetGlobalScore( ).GetScore (boosterType);
 
 			// The fallback total is only written to the local copy; the hasCount field keeps the
 			// value that was passed in.
 			if (hasCount <= 0)
-				hasCount = hasWpnl + hasGS;
+				hasCount = hasWeapon + hasGS;
 
 			if (textCount != null)
 			{
@@ -266,21 +266,21 @@ public class Tools
                     // With long labels the form is chosen by the last digit: 0 or 5-9 takes form
                     // 3, 2-4 takes form 2, and 1 keeps form 1. Teens are not handled, so 12 takes
                     // form 2.
-                    int a = days % 10;
-                    int b = hours % 10;
+                    int dayDigit = days % 10;
+                    int hourDigit = hours % 10;
 
-                    if (a == 0)
+                    if (dayDigit == 0)
                         s_days = RecordLocalization.getStringLoc("days_long_3").getString();
-                    else if (a > 1 && a < 5)
+                    else if (dayDigit > 1 && dayDigit < 5)
                         s_days = RecordLocalization.getStringLoc("days_long_2").getString();
-                    else if (a >= 5)
+                    else if (dayDigit >= 5)
                         s_days = RecordLocalization.getStringLoc("days_long_3").getString();
 
-                    if (b == 0)
+                    if (hourDigit == 0)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
-                    else if (b > 1 && b < 5)
+                    else if (hourDigit > 1 && hourDigit < 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_2").getString();
-                    else if (b >= 5)
+                    else if (hourDigit >= 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
                 }
 
@@ -296,17 +296,17 @@ public class Tools
             else
             {
                 int hours = Mathf.FloorToInt(timeSec / hourSecs);
-                int minutes = Mathf.FloorToInt((timeSec / 60) - (hours * 60));
+                int minutes = Mathf.FloorToInt((timeSec / minSecs) - (hours * 60));
 
                 if (longLabels)
                 {
-                    int b = hours % 10;
+                    int hourDigit = hours % 10;
 
-                    if (b == 0)
+                    if (hourDigit == 0)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
-                    else if (b > 1 && b < 5)
+                    else if (hourDigit > 1 && hourDigit < 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_2").getString();
-                    else if (b >= 5)
+                    else if (hourDigit >= 5)
                         s_hours = RecordLocalization.getStringLoc("hours_long_3").getString();
                 }
 
@@ -320,13 +320,13 @@ public class Tools
                 strBlr.Append(s_mins);
             }
         }
-        else if (timeSec > 60)
+        else if (timeSec > minSecs)
         {
-            int num = Mathf.FloorToInt(timeSec / 60);
+            int minutes = Mathf.FloorToInt(timeSec / minSecs);
             // The seconds are rounded up, so 119.5 s gives "01:60" instead of "02:00".
-            int num2 = Mathf.CeilToInt(timeSec - num * 60);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * minSecs);
 
-            strBlr.Append(string.Format("{0:D2}", num));
+            strBlr.Append(string.Format("{0:D2}", minutes));
             if (doubleDot)
             {                
                 strBlr.Append(":");
@@ -335,7 +335,7 @@ public class Tools
             {
                 strBlr.Append(" ");
             }
-            strBlr.Append(string.Format("{0:D2}", num2));
+            strBlr.Append(string.Format("{0:D2}", seconds));
         }
         else
         {
@@ -364,12 +364,12 @@ public class Tools
 
                 StringBuilder sb = new StringBuilder();
 
-                sb.Append(days.ToString() as string);
+                sb.Append(days.ToString());
                 sb.Append(s_days);
                 sb.Append(" ");
                 if (hours < 10)
                     sb.Append("0");
-                sb.Append(hours.ToString() as string);
+                sb.Append(hours.ToString());
                 sb.Append(s_hours);
 
                 part1 = sb.ToString();
@@ -378,19 +378,19 @@ public class Tools
             else
             {
                 int hours = Mathf.FloorToInt(timeSec / hourSecs);
-                int minutes = Mathf.FloorToInt((timeSec / 60) - (hours * 60));
+                int minutes = Mathf.FloorToInt((timeSec / minSecs) - (hours * 60));
 
                 part1 = hours.ToString();
                 part2 = minutes.ToString("00");
             }
         }
-        else if (timeSec > 60)
+        else if (timeSec > minSecs)
         {
-            int num = Mathf.FloorToInt(timeSec / 60);
-            int num2 = Mathf.CeilToInt(timeSec - num * 60);
+            int minutes = Mathf.FloorToInt(timeSec / minSecs);
+            int seconds = Mathf.CeilToInt(timeSec - minutes * minSecs);
 
-            part1 = num.ToString("00");
-            part2 = num2.ToString("00");
+            part1 = minutes.ToString("00");
+            part2 = seconds.ToString("00");
         }
         else
         {
@@ -449,8 +449,6 @@ public class Tools
     {
         if (val >= 10000)
         {
-            StringBuilder strBlr = new StringBuilder();
-
             if (val >= 1000000)
             {
                 return FloatToString(val / 1000000f, 3, "M");
@@ -505,7 +503,6 @@ public class Tools
 
         Vector2 posInScreen = PosInScreen(objInCanvas);
 
-        Vector3 posInWorld = Camera.main.ScreenToWorldPoint(posInScreen + new Vector2(Screen.width, Screen.height) / 2f);
-        return posInWorld;
+        return Camera.main.ScreenToWorldPoint(posInScreen + new Vector2(Screen.width, Screen.height) / 2f);
     }
 }
