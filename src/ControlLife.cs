@@ -118,7 +118,7 @@ public class ControlLife : ObjBase {
                     int timeLeft = Mathf.Max(0, BALLANCE.LIFE_RESTORE_TIME - seconds);
 
                     txt.gameObject.SetActive(true);
-                    int min = Mathf.FloorToInt((float)timeLeft / 60f);
+                    int min = Mathf.FloorToInt(timeLeft / 60f);
                     int sec = timeLeft - min * 60;
 
                     string minStr = min < 10 ? "0" + min.ToString() : min.ToString();

@@ -16,7 +16,7 @@ public class ProgressBarAnalog : ProgressBar
 		if(arrow==null)
 			arrow = findWithNameDeep(arrowName);
 
-		float v = Mathf.Min(1.0f,Mathf.Max(0.0f, (float)count / (float)maxCount));
+		float v = Mathf.Min(1.0f,Mathf.Max(0.0f, count / maxCount));
 		float angle = angleMin + (angleMax-angleMin) * v;
 		// Converts to the 0..360 z range that eulerAngles reports: +45 becomes 315 and -45 becomes
 		// 45, so the visual sweep is the negated angle.

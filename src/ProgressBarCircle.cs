@@ -57,7 +57,7 @@ public class ProgressBarCircle : ProgressBar
 
 		// The 0.02 floor keeps a small arc visible at zero. With an inverted scale, 3 of 10 gives
 		// val 7 and cutoff 0.7.
-		float v = Mathf.Max(0.02f,(float)val / (float)maxCount);
+		float v = Mathf.Max(0.02f,(float)val / maxCount);
 
 		circle.GetComponent<Renderer>().material.SetFloat("_Cutoff", v);
 

@@ -17,7 +17,7 @@ public class ProgressBarSlider : ProgressBar
 	/// </summary>
 	protected override void Redraw(float count, bool inverted)
 	{
-		float v = (float)count * scaleWidth / (float)maxCount - scaleWidth/2.0f;
+		float v = count * scaleWidth / maxCount - scaleWidth/2.0f;
 
 		Vector3 pos = pointer.transform.localPosition;
 		pos.x = v;
