@@ -155,7 +155,7 @@ public class ControlLife : ObjBase {
     {
         // The purchase grants 5 lives and then deducts the full cost; saving comes last so both
         // changes are stored together.
-        ACCOUNT.AddLife(5);
+        ACCOUNT.AddLife(BALLANCE.LIFE_MAX);
 
         Money dm = new Money();
         dm.ingame = BALLANCE.LIFE_COST;

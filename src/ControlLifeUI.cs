@@ -34,7 +34,7 @@ public class ControlLifeUI : MonoBehaviour
         
         // A countdown runs only below 5 lives while a restore is in progress and unfinished; any
         // other case shows the "life_max" text.
-        if (lifeNew < 5 && fracSec > 0 && fracSec < int.MaxValue && fracSec < BALLANCE.LIFE_RESTORE_TIME)
+        if (lifeNew < BALLANCE.LIFE_MAX && fracSec > 0 && fracSec < int.MaxValue && fracSec < BALLANCE.LIFE_RESTORE_TIME)
         {
             // While less than one second has elapsed, state is checked again after 0.2 s instead
             // of starting a zero-length timer.
