@@ -45,9 +45,9 @@ public class ControlLife : ObjBase {
         {
             Menu.attachTapAction(buttonBuyLife, OnBuy );
             int cost = BALLANCE.LIFE_COST;
-            ObjectText snd = ObjBase.findWithNameDeep(buttonBuyLife, "txt-cost").GetComponent<ObjectText>();
-            snd.setTextAll(cost.ToString());
-            snd.redraw();
+            ObjectText txtCost = ObjBase.findWithNameDeep(buttonBuyLife, "txt-cost").GetComponent<ObjectText>();
+            txtCost.setTextAll(cost.ToString());
+            txtCost.redraw();
         }
         // The buy button starts visible, so this hides it at once if lives remain.
         CheckButtonRestore();

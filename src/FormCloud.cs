@@ -83,15 +83,15 @@ public class FormCloud : MenuUI
     if (toolsContainer != null)
     {
       int i = 0;
-      bool b = tools != null && tools.Keys.Count > 0;
-      toolsContainer.SetActive(b);
+      bool hasTools = tools != null && tools.Keys.Count > 0;
+      toolsContainer.SetActive(hasTools);
 
       if (toolsCells == null)
       {
         toolsCells = toolsContainer.GetComponentsInChildren<ToolCell>(true);
       }
 
-      if (b)
+      if (hasTools)
       {
         // Needs at least as many ToolCell children as tools, or indexing past the cell array
         // throws.

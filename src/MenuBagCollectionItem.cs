@@ -55,7 +55,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
         SetLocked();
         SetTimer();
         UpdateRewards();
-        UpdateReqiured();
+        UpdateRequired();
         SetSibling();
     }
 
@@ -218,15 +218,15 @@ public class MenuBagCollectionItem : MonoBehaviour {
 
         // evaluate max cell size
 
-        int c = 0; // count cells
+        int count_cells = 0; // count cells
         if (collection.reward_items != null) {
-            c += collection.reward_items.Count;
+            count_cells += collection.reward_items.Count;
         }
         if (collection.reward_tools != null) {
-            c += collection.reward_tools.Count;
+            count_cells += collection.reward_tools.Count;
         }
 
-        float count_root = Mathf.Max(1, Mathf.Ceil(Mathf.Sqrt(c))); // at square proportion 
+        float count_root = Mathf.Max(1, Mathf.Ceil(Mathf.Sqrt(count_cells))); // at square proportion 
         if (rewardCellSize == Vector2.zero) {
             rewardCellSize = rewardContainer.cellSize;
         }
@@ -348,7 +348,7 @@ public class MenuBagCollectionItem : MonoBehaviour {
         return null;
     }
 
-    private void UpdateReqiured() {
+    private void UpdateRequired() {
 
         if (cellsRequired == null) return;
 
