@@ -35,8 +35,7 @@ public class ControlChest : TouchObject
             txt.gameObject.SetActive(false);
             anime.Stop();
             // Rewinds the clip so the idle chest shows its first frame.
-            AnimationState state = anime[anime.clip.name];
-            state.time = 0;
+            anime[anime.clip.name].time = 0;
         }
     }
 	

@@ -1,7 +1,6 @@
 using UnityEngine;
 
-public class
-	MenuClass : ObjBase
+public class MenuClass : ObjBase
 {
 	protected void SetPrice(string objName, Money money)
 	{
