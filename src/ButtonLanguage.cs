@@ -9,7 +9,7 @@ public class ButtonLanguage : MonoBehaviour {
     public Image flag;
     public Text text;
 
-    private bool enabled;
+    private bool isCurrent;
 
     private void OnEnable() {
         CheckState();
@@ -25,19 +25,19 @@ public class ButtonLanguage : MonoBehaviour {
 
     private void Update() {
         // Refreshes when the language is changed from another button or elsewhere.
-        if (enabled != (PUBLIC.language == language)) {
+        if (isCurrent != (PUBLIC.language == language)) {
             CheckState();
         }
     }
 
     private void CheckState() {
         // Cached so Update can detect a change cheaply.
-        enabled = PUBLIC.language == language;
+        isCurrent = PUBLIC.language == language;
         Color c = flag.color;
-        c.a = enabled ? 1 : 0;
+        c.a = isCurrent ? 1 : 0;
         flag.color = c;
         if (text != null) {
-            text.color = enabled ? Color.white : Color.black;
+            text.color = isCurrent ? Color.white : Color.black;
         }
     }
 }
