@@ -45,9 +45,9 @@ public class ControlLife : ObjBase {
         {
             Menu.attachTapAction(buttonBuyLife, OnBuy );
             int cost = BALLANCE.LIFE_COST;
-            ObjectText snd = ObjBase.findWithNameDeep(buttonBuyLife, "txt-cost").GetComponent<ObjectText>();
-            snd.setTextAll(cost.ToString());
-            snd.redraw();
+            ObjectText txtCost = ObjBase.findWithNameDeep(buttonBuyLife, "txt-cost").GetComponent<ObjectText>();
+            txtCost.setTextAll(cost.ToString());
+            txtCost.redraw();
         }
         // The buy button starts visible, so this hides it at once if lives remain.
         CheckButtonRestore();
@@ -118,7 +118,7 @@ public class ControlLife : ObjBase {
                     int timeLeft = Mathf.Max(0, BALLANCE.LIFE_RESTORE_TIME - seconds);
 
                     txt.gameObject.SetActive(true);
-                    int min = Mathf.FloorToInt((float)timeLeft / 60f);
+                    int min = Mathf.FloorToInt(timeLeft / 60f);
                     int sec = timeLeft - min * 60;
 
                     string minStr = min < 10 ? "0" + min.ToString() : min.ToString();
@@ -155,7 +155,7 @@ public class ControlLife : ObjBase {
     {
         // The purchase grants 5 lives and then deducts the full cost; saving comes last so both
         // changes are stored together.
-        ACCOUNT.AddLife(5);
+        ACCOUNT.AddLife(BALLANCE.LIFE_MAX);
 
         Money dm = new Money();
         dm.ingame = BALLANCE.LIFE_COST;
