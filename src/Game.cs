@@ -162,10 +162,10 @@ public class Game : ObjBase {
 	public void Start(){
 		// Frozen until the darkness has come down; Go unfreezes.
 		freeze();
-		PUBLIC.downDarkness(new System.Action(Go));
+		PUBLIC.downDarkness(Go);
 
 		if(interfaceOn){
-			CollectionsManager.CheckAndShow(new System.Action(outMenuIntro));
+			CollectionsManager.CheckAndShow(outMenuIntro);
 		}
 	}
 
@@ -249,11 +249,11 @@ public class Game : ObjBase {
 		// With no lives left the no-life menu is shown; buying a life reopens this check.
 		if(ACCOUNT.GetLife() > 0){
 			MenuIntroUI menuIntro = MenuUI.OpenMenu("MENU-INTRO").GetComponent<MenuIntroUI>();
-			menuIntro.Set(currLevel, new System.Action(OnStart));
+			menuIntro.Set(currLevel, OnStart);
 			menuIntro.transform.parent = transform;
 		}else{
 			MenuNoLifeUI menuNoLife = MenuUI.OpenMenu("MENU-NOLIFE").GetComponent<MenuNoLifeUI>();
-			menuNoLife.Set(new System.Action(OnBuyLife), null, new System.Action(OnExit));
+			menuNoLife.Set(OnBuyLife, null, OnExit);
 		}
 	}
 
@@ -264,7 +264,7 @@ public class Game : ObjBase {
 	protected void OnExit(){
 		Debug.Log("-- game exit --");
 
-		Close(new System.Action(Root.OpenCurrentLocation));
+		Close(Root.OpenCurrentLocation);
 	}
 	
 	protected IEnumerator outMenuWinIE(int stars, string strResult, RecordAward award){
@@ -291,7 +291,7 @@ public class Game : ObjBase {
 
 		string failText = currLevel.txt_fail != null ? currLevel.txt_fail.getString() : null;
 
-		menu.Set(failText, currLevel.audio_fail, new System.Action(onBuySteps));
+		menu.Set(failText, currLevel.audio_fail, onBuySteps);
 		menu.transform.SetParent(transform);
 	}
 
@@ -694,7 +694,7 @@ public class Game : ObjBase {
 	public void Close(){
 		onClose();
 
-		PUBLIC.riseDarkness(new System.Action(Kill));
+		PUBLIC.riseDarkness(Kill);
 	}
 
 	protected virtual void onClose(){}
@@ -782,7 +782,7 @@ public class Game : ObjBase {
 		started = false;
 		startLevelId = level_id;
 
-		Close(new System.Action(StartLevel));
+		Close(StartLevel);
 	}
 
 	void StartLevel(){
@@ -853,15 +853,15 @@ public class Game : ObjBase {
 			break;
 
 			case Menu.MESSAGE_MAIN:
-			Close(new System.Action(Root.OpenCurrentLocation));
+			Close(Root.OpenCurrentLocation);
 			break;
 
 			case Menu.MESSAGE_NEXT:
-			Close(new System.Action(Root.OpenNextLevel));
+			Close(Root.OpenNextLevel);
 			break;
 
 			case Menu.MESSAGE_LOCATION:
-			Close(new System.Action(Root.OpenCurrentLocation));
+			Close(Root.OpenCurrentLocation);
 			break;
 
 			default:

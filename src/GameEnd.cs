@@ -8,9 +8,9 @@ public class GameEnd : Game {
 	/// Buttons are wired in Init, before the interface is hidden.
 	/// </summary>
 	protected override void Init(){
-		Menu.attachTapAction(gameObject, "button-restart", new System.Action(onRestart));
-		Menu.attachTapAction(gameObject, "button-others", new System.Action(onOthers));
-		Menu.attachTapAction(gameObject, "button-close", new System.Action(onMenu));
+		Menu.attachTapAction(gameObject, "button-restart", onRestart);
+		Menu.attachTapAction(gameObject, "button-others", onOthers);
+		Menu.attachTapAction(gameObject, "button-close", onMenu);
 	}
 
 	public override void Go(){
