@@ -20,7 +20,7 @@ public class ControlWeaponUI : ControlWeapon
     void Start()
     {
         Redraw();
-        Root.controlWeapon = this; ;
+        Root.controlWeapon = this;
     }
 
     private void Redraw()

@@ -166,7 +166,7 @@ public class Match3Cell {
             Match3Item eq_item = EjectItem();
             Match3Item eq_underground = (this.itemUndeground != null ? this.itemUndeground.Eject(this) : null);
 
-            GameObject cellPol = GameObject.Instantiate(o_m3Item.next, (Vector3)this.cell.transform.position, (Quaternion)this.cell.transform.rotation) as GameObject;
+            GameObject cellPol = GameObject.Instantiate(o_m3Item.next, this.cell.transform.position, this.cell.transform.rotation) as GameObject;
             cellPol.transform.SetParent(this.cell.transform.parent);
             cellPol.transform.localScale = this.cell.transform.localScale;
 

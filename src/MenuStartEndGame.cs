@@ -159,7 +159,7 @@ public class MenuStartEndGame : Menu {
 				float cx = (awardRange.xMin + awardRange.xMax) / 2 - step * mp;
 				for(int i = 0; i < awards.Count; i++) {
 					Vector3 pos = awards[i].transform.localPosition;
-					pos.x = cx + (float)step * i;
+					pos.x = cx + step * i;
 					awards[i].transform.localPosition = pos;
 				}
 			} else if(awardNoText != null) {

@@ -31,7 +31,7 @@ public class MenuWeaponAbout : Menu {
 
 		StringLocalized title = RecordLocalization.getStringLoc(weaponType.ToString());
 		StringLocalized info = RecordLocalization.getStringLoc(weaponType.ToString() + "-about");
-		PUBLIC.FormatString(info, (int)txtWitdth);
+		PUBLIC.FormatString(info, txtWitdth);
 
 		//---this is a title change
 		ObjectText title_change = findWithNameDeep("txt-title").GetComponent<ObjectText>();
@@ -45,7 +45,7 @@ public class MenuWeaponAbout : Menu {
 		//---this is a picture change
 		GameObject pic = findWithNameDeep("pic");
 		string fullSkinName = ObjectMatch3Item.GetSkin(weaponType);
-		GameObject demoItem = Match3Item.GetSkinProto((Match3Item.Type)weaponType);
+		GameObject demoItem = Match3Item.GetSkinProto(weaponType);
 		if(demoItem != null) {
 
 			// Replaces the "pic" placeholder with an instance of the item's skin. The instance

@@ -512,7 +512,7 @@ public class ObjectMatch3Item : TouchObject
 				match3result = cell.matrix.Burn( ind.i, ind.j, di, dj, burnType, false );
 				
 				List<Match3Item> items = match3result != null ? match3result.items : null;
-				Activate( new Vector2( (float)di, (float)dj ), items, false );
+				Activate( new Vector2( di, dj ), items, false );
 				
 				if ( OnItemActivated != null ) {
 					OnItemActivated( this );
