@@ -71,13 +71,13 @@ public class ControlWeapon : ObjBase
         {
             for (int j = i + 1; j < childs.Length; j++)
             {
-                float settX = (posMax - posMin).magnitude;
+                float distMax = (posMax - posMin).magnitude;
 
                 Vector3 thisDist = childs[j].transform.localPosition - childs[i].transform.localPosition;
                 if (thisDist.magnitude < dist_min.magnitude)
                     dist_min = thisDist;
 
-                if (thisDist.magnitude > settX)
+                if (thisDist.magnitude > distMax)
                 {
                     posMin = childs[i].transform.localPosition;
                     posMax = childs[j].transform.localPosition;
