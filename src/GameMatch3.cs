@@ -499,7 +499,7 @@ public class GameMatch3 : Game {
             if(listX.Count > 0){
                 foreach (var x in listX){
                     float dx = x - pos.x;
-                    if (Mathf.Abs(dx) < 1){
+                    if (Mathf.Abs(dx) < maxDist){
                         find = true;
                     }
                 }
@@ -510,7 +510,7 @@ public class GameMatch3 : Game {
             if(listY.Count > 0){
                 foreach (var y in listY){
                     float dy = y - pos.y;
-                    if (Mathf.Abs(dy) < 1){
+                    if (Mathf.Abs(dy) < maxDist){
                         find = true;
                     }
                 }
@@ -529,7 +529,7 @@ public class GameMatch3 : Game {
                     Vector3 pos = cell.transform.localPosition;
                     float dx = Mathf.Abs(listX[i] - pos.x);
                     float dy = Mathf.Abs(listY[j] - pos.y);
-                    if(dx < 1 && dy < 1){
+                    if(dx < maxDist && dy < maxDist){
                         // The id is row-major across the columns: i=2, j=1 with 5 columns gives 7.
                         int id = i + j * matrix.GetLength(0);
 						GameObject bg = null;
