@@ -458,8 +458,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Result Burn(Match3Cell[] cells_switched) {
-        Match3Result res = Match3Action.MatchBurn( cells, cells_switched );
-        return res;
+        return Match3Action.MatchBurn( cells, cells_switched );
     }
 
     public Match3Result Burn(int i, int j, int di, int dj, Match3Action.BurnType burnType, bool extra) {
@@ -490,8 +489,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public int MatchCount() {
-        int count = Match3Action.MatchCount( cells );
-        return count;
+        return Match3Action.MatchCount( cells );
     }
 
     public void StartPulseMatch(Match3Score goal, Match3Score score) {
@@ -707,8 +705,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Cell[] FindMatchSteps(List<Match3Item.Type> goal_types) {
-        Match3Cell[] cells = Match3Action.FindMatchSteps( this.cells, goal_types );
-        return cells;
+        return Match3Action.FindMatchSteps( cells, goal_types );
     }
 
     public bool SwitchItems(Index index1, Index index2, bool instantly) {
