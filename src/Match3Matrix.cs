@@ -163,7 +163,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Result SortProcess() {
-        return SortProcess( new GetRandomItem( getRandomItem ) );
+        return SortProcess( getRandomItem );
     }
 
     public Match3Result SortProcess(GetRandomItem getRandomItem) {
@@ -193,7 +193,7 @@ public class Match3Matrix : ObjBase {
     }
 
     private void SortProcess(System.Action onComplete, System.Action<Match3Result> onBurn, float dt) {
-        int count = SortStep( new GetRandomItem( getRandomItem ) );
+        int count = SortStep( getRandomItem );
         if( count > 0 ) {
             // When dt is above zero each refill pass waits one coroutine tick, so drops animate
             // row by row. With dt at zero everything recurses in a single frame.
