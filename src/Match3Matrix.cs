@@ -431,9 +431,9 @@ public class Match3Matrix : ObjBase {
         {
             // Random.Range with int arguments excludes the maximum, so every prototype index is
             // valid. An empty array would throw at the index.
-            int size = Random.Range(0, itemsProtos.Length);
+            int index = Random.Range(0, itemsProtos.Length);
 
-            GameObject proto = itemsProtos[size];
+            GameObject proto = itemsProtos[index];
 
             GameObject go = Instantiate( proto );
             go.name = proto.name;
@@ -445,9 +445,9 @@ public class Match3Matrix : ObjBase {
         }
         else if( itemsM3Protos != null )
         {
-            int size = Random.Range( 0, itemsM3Protos.Length );
+            int index = Random.Range( 0, itemsM3Protos.Length );
 
-            item = Match3Item.Create( itemsM3Protos[ size ].type, null );
+            item = Match3Item.Create( itemsM3Protos[ index ].type, null );
         }
 
         return item;
@@ -905,9 +905,9 @@ public class Match3Matrix : ObjBase {
         // attaches one. Assigning itemMatch3 writes to the prototype's component, not to an
         // instance.
         if( itemsProtos != null ) {
-            int size = Random.Range( 0, itemsProtos.Length );
+            int index = Random.Range( 0, itemsProtos.Length );
 
-            GameObject proto = itemsProtos[ size ];
+            GameObject proto = itemsProtos[ index ];
 
             ObjectMatch3Item om3i = proto.GetComponent<ObjectMatch3Item>();
 
@@ -915,9 +915,9 @@ public class Match3Matrix : ObjBase {
             om3i.itemMatch3 = item;
         }
         else if( itemsM3Protos != null ) {
-            int size = Random.Range( 0, itemsM3Protos.Length );
+            int index = Random.Range( 0, itemsM3Protos.Length );
 
-            item = Match3Item.Create( itemsM3Protos[ size ].type, null );
+            item = Match3Item.Create( itemsM3Protos[ index ].type, null );
         }
 
         if( item.item != null ) {
