@@ -792,14 +792,14 @@ public class ObjectMatch3Item : TouchObject
 		// objects, fires last.
 		if ( time2 < time1 ) {
 			
-			float ttt = time2;
+			float tmpTime = time2;
 			
-			Vector3 ppp = toPlace2;
+			Vector3 tmpPlace = toPlace2;
 			
 			time2 = time1;
 			toPlace2 = toPlace1;
-			time1 = ttt;
-			toPlace1 = ppp;
+			time1 = tmpTime;
+			toPlace1 = tmpPlace;
 		}
 		
 		iTween.MoveTo( copy, iTween.Hash(
@@ -1176,10 +1176,10 @@ public class ObjectMatch3Item : TouchObject
 			
 		} else {
 			// Without fragments the piece falls to world y = 400 and is deleted on completion.
-			Vector3 time = transform.position;
-			time.y = 400f;
+			Vector3 toPlace = transform.position;
+			toPlace.y = 400f;
 			iTween.MoveTo( gameObject, iTween.Hash(
-				"position", time,
+				"position", toPlace,
 				"time", dt,
 				"oncompletetarget", gameObject,
 				"easetype", "linear",
