@@ -1087,11 +1087,11 @@ public class Match3Item_Krot : Match3Item {
 				if(nextCells != null && nextCells.Count > 0)
 				{
 					List<Match3Cell> emptyCells = new List<Match3Cell>();
-					foreach(Match3Cell ccc in nextCells)
+					foreach(Match3Cell candidate in nextCells)
 					{
-						if(ccc.GetItemMatch3() == null)
+						if(candidate.GetItemMatch3() == null)
 						{
-							emptyCells.Add(ccc);
+							emptyCells.Add(candidate);
 						}
 					}
 					Match3Cell nextCell = emptyCells.Count > 0 ? emptyCells[UnityEngine.Random.Range(0, emptyCells.Count)] : nextCells[UnityEngine.Random.Range(0, nextCells.Count)];

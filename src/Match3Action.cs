@@ -191,9 +191,9 @@ public class Match3Action
                     // along the single shared axis matters here.
                     if (index1.i < index2.i || index1.j < index2.j)
                     {
-                        Match3Cell xxx = sameIndexCells[n];
+                        Match3Cell tmp = sameIndexCells[n];
                         sameIndexCells[n] = sameIndexCells[k];
-                        sameIndexCells[k] = xxx;
+                        sameIndexCells[k] = tmp;
                     }
                 }
             }
@@ -241,9 +241,9 @@ public class Match3Action
             // Swapping the groups here means the hint works whichever cell came first.
             if (sameIndexCells.Count < diffIndexCells.Count)
             {
-                List<Match3Cell> xxx = sameIndexCells;
+                List<Match3Cell> tmp = sameIndexCells;
                 sameIndexCells = diffIndexCells;
-                diffIndexCells = xxx;
+                diffIndexCells = tmp;
             }
 
             n1 = matrix.GetCellIndex(diffIndexCells[0]);
