@@ -163,7 +163,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Result SortProcess() {
-        return SortProcess( new GetRandomItem( getRandomItem ) );
+        return SortProcess( getRandomItem );
     }
 
     public Match3Result SortProcess(GetRandomItem getRandomItem) {
@@ -193,7 +193,7 @@ public class Match3Matrix : ObjBase {
     }
 
     private void SortProcess(System.Action onComplete, System.Action<Match3Result> onBurn, float dt) {
-        int count = SortStep( new GetRandomItem( getRandomItem ) );
+        int count = SortStep( getRandomItem );
         if( count > 0 ) {
             // When dt is above zero each refill pass waits one coroutine tick, so drops animate
             // row by row. With dt at zero everything recurses in a single frame.
@@ -431,9 +431,9 @@ public class Match3Matrix : ObjBase {
         {
             // Random.Range with int arguments excludes the maximum, so every prototype index is
             // valid. An empty array would throw at the index.
-            int size = Random.Range(0, itemsProtos.Length);
+            int index = Random.Range(0, itemsProtos.Length);
 
-            GameObject proto = itemsProtos[size];
+            GameObject proto = itemsProtos[index];
 
             GameObject go = Instantiate( proto );
             go.name = proto.name;
@@ -445,9 +445,9 @@ public class Match3Matrix : ObjBase {
         }
         else if( itemsM3Protos != null )
         {
-            int size = Random.Range( 0, itemsM3Protos.Length );
+            int index = Random.Range( 0, itemsM3Protos.Length );
 
-            item = Match3Item.Create( itemsM3Protos[ size ].type, null );
+            item = Match3Item.Create( itemsM3Protos[ index ].type, null );
         }
 
         return item;
@@ -458,8 +458,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Result Burn(Match3Cell[] cells_switched) {
-        Match3Result res = Match3Action.MatchBurn( cells, cells_switched );
-        return res;
+        return Match3Action.MatchBurn( cells, cells_switched );
     }
 
     public Match3Result Burn(int i, int j, int di, int dj, Match3Action.BurnType burnType, bool extra) {
@@ -490,8 +489,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public int MatchCount() {
-        int count = Match3Action.MatchCount( cells );
-        return count;
+        return Match3Action.MatchCount( cells );
     }
 
     public void StartPulseMatch(Match3Score goal, Match3Score score) {
@@ -707,8 +705,7 @@ public class Match3Matrix : ObjBase {
     }
 
     public Match3Cell[] FindMatchSteps(List<Match3Item.Type> goal_types) {
-        Match3Cell[] cells = Match3Action.FindMatchSteps( this.cells, goal_types );
-        return cells;
+        return Match3Action.FindMatchSteps( cells, goal_types );
     }
 
     public bool SwitchItems(Index index1, Index index2, bool instantly) {
@@ -908,9 +905,9 @@ public class Match3Matrix : ObjBase {
         // attaches one. Assigning itemMatch3 writes to the prototype's component, not to an
         // instance.
         if( itemsProtos != null ) {
-            int size = Random.Range( 0, itemsProtos.Length );
+            int index = Random.Range( 0, itemsProtos.Length );
 
-            GameObject proto = itemsProtos[ size ];
+            GameObject proto = itemsProtos[ index ];
 
             ObjectMatch3Item om3i = proto.GetComponent<ObjectMatch3Item>();
 
@@ -918,9 +915,9 @@ public class Match3Matrix : ObjBase {
             om3i.itemMatch3 = item;
         }
         else if( itemsM3Protos != null ) {
-            int size = Random.Range( 0, itemsM3Protos.Length );
+            int index = Random.Range( 0, itemsM3Protos.Length );
 
-            item = Match3Item.Create( itemsM3Protos[ size ].type, null );
+            item = Match3Item.Create( itemsM3Protos[ index ].type, null );
         }
 
         if( item.item != null ) {
