@@ -345,10 +345,10 @@ public class ACCOUNT : XMLStoreClass
 		else return -1;
 	}
 
-	public static int GetStars (string arend_id) {
+	public static int GetStars (string arena_id) {
 		if (account == null)
 			account = new ACCOUNT ();
-		return account.getStars (arend_id);
+		return account.getStars (arena_id);
 	}
 
 	public static int GetStars () {
@@ -491,9 +491,9 @@ public class ACCOUNT : XMLStoreClass
 		if (account == null)
 			account = new ACCOUNT ();
 
-		RecordWeapon neweapon = new RecordWeapon ();
-		neweapon.type = type;
-		neweapon.count = count;
+		RecordWeapon newWeapon = new RecordWeapon ();
+		newWeapon.type = type;
+		newWeapon.count = count;
 
 		if (account.record.weapon != null) {
 			bool add = false;
@@ -505,11 +505,11 @@ public class ACCOUNT : XMLStoreClass
 				}
 			}
 			if (!add)
-				account.record.weapon.Add (neweapon);				
+				account.record.weapon.Add (newWeapon);				
 		} else {
 			// Creating the weapon list for the first time also arms the person tutorial.
 			account.record.weapon = new List<RecordWeapon> ();
-			account.record.weapon.Add (neweapon);
+			account.record.weapon.Add (newWeapon);
 			account.record.person_tutorial = true;
 			Debug.Log ("-------->>> person_tutorial = true <<<-------");
 		}
@@ -946,9 +946,9 @@ public class ACCOUNT : XMLStoreClass
     }
 
     public int getStars (string arena_id) {
-		RecordResult record = getRecordResult (arena_id);
-		if (record != null)
-			return record.stars;
+		RecordResult result = getRecordResult (arena_id);
+		if (result != null)
+			return result.stars;
 		return 0;
 	}
 
@@ -967,25 +967,25 @@ public class ACCOUNT : XMLStoreClass
 
 	public void addResults (string scene_id, int stars) {
 		Debug.Log ("addResults: scene_id=" + scene_id + " stars=" + stars);
-		RecordResult neweult = getRecordResult (scene_id);
-		if (neweult != null) {
-			neweult.stars = Mathf.Max (neweult.stars, stars);
+		RecordResult newResult = getRecordResult (scene_id);
+		if (newResult != null) {
+			newResult.stars = Mathf.Max (newResult.stars, stars);
             // Stars only rise; any result under one star adds to fails_inrow and any win resets it
             // to 0.
-            if (stars < 1) neweult.fails_inrow++;
-            else neweult.fails_inrow = 0;
+            if (stars < 1) newResult.fails_inrow++;
+            else newResult.fails_inrow = 0;
         }
 		else {
-            if (stars < 1) neweult = new RecordResult { scene_id = scene_id, stars = stars, first_win_time = DateTime.UtcNow.ToFileTimeUtc(), fails_inrow = 1 };
-            else neweult = new RecordResult { scene_id = scene_id, stars = stars, first_win_time = DateTime.UtcNow.ToFileTimeUtc(), fails_inrow = 0 };
+            if (stars < 1) newResult = new RecordResult { scene_id = scene_id, stars = stars, first_win_time = DateTime.UtcNow.ToFileTimeUtc(), fails_inrow = 1 };
+            else newResult = new RecordResult { scene_id = scene_id, stars = stars, first_win_time = DateTime.UtcNow.ToFileTimeUtc(), fails_inrow = 0 };
             if (record.results == null)
-				record.results = new RecordResult[1]{ neweult };
+				record.results = new RecordResult[1]{ newResult };
 			else {
 				// The results array grows by one element for each new scene, so lookups scan it in
 				// order.
 				RecordResult[] array = new RecordResult[record.results.Length + 1];
 				record.results.CopyTo (array, 0);
-				array [array.Length - 1] = neweult;
+				array [array.Length - 1] = newResult;
 				record.results = array;
 			}
 		}
@@ -996,8 +996,8 @@ public class ACCOUNT : XMLStoreClass
 			return 0;
 		uint completeScene = 0;
 		for (int j = 0; j < record.results.Length; j++) {
-			RecordResult record = this.record.results [j];
-			if (record != null && record.stars > 0)
+			RecordResult result = this.record.results [j];
+			if (result != null && result.stars > 0)
 				completeScene++;
 		}
 		return completeScene;
