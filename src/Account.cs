@@ -190,7 +190,7 @@ public class ACCOUNT : XMLStoreClass
 			account = new ACCOUNT ();
 		// The regeneration timer starts only when the first of the five lives is spent; later
 		// spends leave it running.
-		if (account.record.life == 5)
+		if (account.record.life == BALLANCE.LIFE_MAX)
 			SetSpendLifeTime ();
 		// Lives never go below 0, so spending at 0 only saves and pushes notifications.
 		account.record.life = Mathf.Max (account.record.life - 1, 0); 
@@ -216,7 +216,7 @@ public class ACCOUNT : XMLStoreClass
 		if (account == null)
 			account = new ACCOUNT ();
 		// Lives are capped at 5; for example 4 + 3 gives 5.
-		account.record.life = Mathf.Min(account.record.life + dlife, 5); 
+		account.record.life = Mathf.Min(account.record.life + dlife, BALLANCE.LIFE_MAX); 
 		account.save ();
 
 		Debug.Log ("----- add life! ----- dlife=" + dlife + " life=" + account.record.life);
@@ -926,7 +926,7 @@ public class ACCOUNT : XMLStoreClass
 		record.chest_times.Add (new RecordChestTime () { type = RecordChest.Type.COOPER, time = DateTime.UtcNow.AddSeconds (BALLANCE.CHEST_COOPER_TIME).ToFileTimeUtc () });
 		record.chest_times.Add (new RecordChestTime () { type = RecordChest.Type.SILVER, time = DateTime.UtcNow.AddSeconds (BALLANCE.CHEST_SILVER_TIME).ToFileTimeUtc () });
 		record.chest_times.Add (new RecordChestTime () { type = RecordChest.Type.GOLDEN, time = DateTime.UtcNow.AddSeconds (BALLANCE.CHEST_GOLDEN_TIME).ToFileTimeUtc () });
-		record.life = 5;
+		record.life = BALLANCE.LIFE_MAX;
 		record.version = RecordAccount.Version.LITE;
 		record.musicOn = true;
 		record.soundOn = true;

@@ -36,7 +36,7 @@ public class LifeManager : MonoBehaviour {
 		float timePoint2 = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
 		
 		int currLifes = ACCOUNT.GetLife ();
-		int totalLife = 5;
+		int totalLife = BALLANCE.LIFE_MAX;
 		int lifesNeed = totalLife - currLifes;
 		if (lifesNeed > 0) {
 			// Example: 2 lives missing with a restore time of 600 gives 1200 seconds, minus the
@@ -49,7 +49,7 @@ public class LifeManager : MonoBehaviour {
 	}
 	
 	void Awake () {
-		if( ACCOUNT.GetLife() < 5 ) {
+		if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 			TicLife();
 		}
 	}
@@ -65,7 +65,7 @@ public class LifeManager : MonoBehaviour {
 			ACCOUNT.AddLife(countLifesRestored);
 			// The spend time moves on by the restored periods only while below the cap, so the time
 			// already counted toward the next life is kept.
-			if( ACCOUNT.GetLife() < 5 ) {
+			if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 				ACCOUNT.SetSpendLifeTime(ACCOUNT.GetLifeSpendDate().AddSeconds(countLifesRestored * BALLANCE.LIFE_RESTORE_TIME));
 			}
 		}
@@ -82,7 +82,7 @@ public class LifeManager : MonoBehaviour {
 	
 	public double getLifeSeconds()
 	{
-		if (ACCOUNT.GetLife () >= 5) {
+		if (ACCOUNT.GetLife () >= BALLANCE.LIFE_MAX) {
 			return 0;
 		}
 		
@@ -95,7 +95,7 @@ public class LifeManager : MonoBehaviour {
 	
 	void Update ()
 	{
-		if( ACCOUNT.GetLife() < 5 ) {
+		if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 			TicLife();
 		}
 	}
