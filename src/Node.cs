@@ -14,7 +14,7 @@ public class Node
 	/// <summary>
 	/// Recursion counter for GetPath; reset by the public GetPath before each search.
 	/// </summary>
-	static int tmp=0;
+	static int pathSteps=0;
 	public Node(Vector3 point, string name)
 	{
 		this.point = point;
@@ -25,7 +25,7 @@ public class Node
 	/// Shared recursion counter for the find and list walks; each public entry resets it, so
 	/// concurrent walks would interfere.
 	/// </summary>
-	static float zzz = 0;
+	static float walkSteps = 0;
 	public Node(Vector3 point)
 	{
 		this.point = point;
@@ -104,7 +104,7 @@ public class Node
 
 	public Node findNode(Vector3 point)
 	{
-		zzz = 0;
+		walkSteps = 0;
 		return findNode(this, point);
 	}
 
@@ -114,8 +114,8 @@ public class Node
 	/// </summary>
 	static Node findNode(Node enterNode, Vector3 point, Node passedNodes)
 	{
-		zzz++;
-		if (zzz > 1000)
+		walkSteps++;
+		if (walkSteps > 1000)
 		{
 			Debug.LogError("Node: overcycling!");
 			return null;
@@ -146,7 +146,7 @@ public class Node
 
 	public static Node findNode(Node enterNode, Vector3 point)
 	{
-		zzz = 0;
+		walkSteps = 0;
 		return findNode(enterNode, point, null);
 	}
 
@@ -203,7 +203,7 @@ public class Node
 	}
 	public Node[] findNodes(Vector3 point, float precision)
 	{
-		zzz = 0;
+		walkSteps = 0;
 		return findNodes(this, point, null, precision);
 	}
 
@@ -222,8 +222,8 @@ public class Node
 	/// </summary>
 	static Node[] findNodes(Node enterNode, Vector3 point, Node passedNodes, float precision)
 	{
-		zzz++;
-		if (zzz > 1000)
+		walkSteps++;
+		if (walkSteps > 1000)
 		{
 			Debug.LogError("Node: overcycling!");
 			return null;
@@ -270,7 +270,7 @@ public class Node
 	}
 	public static Node[] findNodes(Node enterNode, Vector3 point)
 	{
-		zzz = 0;
+		walkSteps = 0;
 		return findNodes(enterNode, point, null);
 	}
 
@@ -282,7 +282,7 @@ public class Node
 	
 	public static Node[] GetNodeList(Node enterNode)
 	{
-		zzz = 0;
+		walkSteps = 0;
 		return GetNodeList(enterNode, null);
 	}
 	
@@ -291,8 +291,8 @@ public class Node
 	/// </summary>
 	static Node[] GetNodeList(Node enterNode, Node passedNodes)
 	{
-		zzz++;
-		if (zzz > 1000)
+		walkSteps++;
+		if (walkSteps > 1000)
 		{
 			Debug.LogError("Node: overcycling!");
 			return null;
@@ -441,7 +441,7 @@ public class Node
 
 		if (nodeFrom != nodeTo)
 		{
-			if (tmp > 2000){
+			if (pathSteps > 2000){
 
 				Debug.Log ("OVERFLOW!");
 				return null;
@@ -449,25 +449,25 @@ public class Node
 
 			if(nodeFrom.nodes != null)
 			{
-				tmp ++;
-				List<Node> lstt = null;
+				pathSteps ++;
+				List<Node> shortest = null;
 				foreach (Node n in nodeFrom.nodes)
 				{
 					if (!HasNode(n,doneList2))
 					{
-						List<Node> nl = GetPath(n, nodeTo,doneList2);
-						if (nl != null)
+						List<Node> path = GetPath(n, nodeTo,doneList2);
+						if (path != null)
 						{
 							// On equal lengths the first path found is kept.
-							if (lstt == null || lstt.Count > nl.Count)
+							if (shortest == null || shortest.Count > path.Count)
 							{
-								lstt = nl;
+								shortest = path;
 							}
 						}
 					}
 				}
-				if (lstt == null) return null;
-				nodeList.AddRange(lstt);
+				if (shortest == null) return null;
+				nodeList.AddRange(shortest);
 			}
 		}
 		return nodeList;
@@ -477,7 +477,7 @@ public class Node
 
 		List<Node> doneList = new List<Node> ();
 		doneList.Add (nodeFrom);
-		tmp = 0;
+		pathSteps = 0;
 
 		return GetPath(nodeFrom, nodeTo, doneList);
 	}
