@@ -158,22 +158,22 @@ public class CollectionsManager:MonoBehaviour
         {
             RecordCollection collection = failed[0];
             failed.RemoveAt(0);
-            MenuCollection m1 = MenuUI.GetMenu("MENU-COLLECTION-FAILED", null).GetComponent<MenuCollection>();
-            m1.Show(collection, ShowNewComplete);
+            MenuCollection menu = MenuUI.GetMenu("MENU-COLLECTION-FAILED", null).GetComponent<MenuCollection>();
+            menu.Show(collection, ShowNewComplete);
         }
         else if (complete != null && complete.Count > 0)
         {
             RecordCollection collection = complete[0];
             complete.RemoveAt(0);
-            MenuCollection m2 = MenuUI.GetMenu("MENU-COLLECTION-COMPLETE", null).GetComponent<MenuCollection>();
-            m2.Show(collection, ShowNewComplete);
+            MenuCollection menu = MenuUI.GetMenu("MENU-COLLECTION-COMPLETE", null).GetComponent<MenuCollection>();
+            menu.Show(collection, ShowNewComplete);
         }
         else if (started != null && started.Count > 0)
         {
             RecordCollection collection = started[0];
             started.RemoveAt(0);
-            MenuCollection m3 = MenuUI.GetMenu("MENU-COLLECTION-START", null).GetComponent<MenuCollection>();
-            m3.Show(collection, ShowNewComplete);
+            MenuCollection menu = MenuUI.GetMenu("MENU-COLLECTION-START", null).GetComponent<MenuCollection>();
+            menu.Show(collection, ShowNewComplete);
         }
         else
             ShowNewComplete();
