@@ -610,9 +610,9 @@ public class LOCATIONS
     {
         foreach (RecordLocation loc in location_list)
         {
-            foreach (string act_id in loc.GetMatch3Levels())
+            foreach (string match3_level_id in loc.GetMatch3Levels())
             {
-                if (act_id == level_id)
+                if (match3_level_id == level_id)
                     return loc;
             }
         }
@@ -698,7 +698,7 @@ public class LOCATIONS
     /// <summary>
     /// Сколько всего на всех локациях нужно найти спец-кусочков для открытия всех экшенов.
     /// </summary>
-    public static int CalcMaxSpecilaRequired()
+    public static int CalcMaxSpecialRequired()
     {
         int max_collect = 0;
         foreach (RecordLocation loc in location_list)

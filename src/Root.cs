@@ -17,7 +17,7 @@ public class Root : MonoBehaviour
 	private void Awake()
 	{
 		Debug.Log("------ ROOT.Awake");
-		Debug.Log("match3 levels used: " + LOCATIONS.CalcMaxSpecilaRequired());
+		Debug.Log("match3 levels used: " + LOCATIONS.CalcMaxSpecialRequired());
 		Debug.Log("match3 levels total: " + LEVELS.GetLevels().Length);
 
 		// -1 stops the screen from dimming or sleeping during play.
