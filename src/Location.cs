@@ -29,7 +29,7 @@ public class Location : MonoBehaviour {
 	
 	private InterfaceUI interFace;
 	private bool isComplete;
-	private bool showIntfo;
+	private bool showIntro;
 	private bool busy;
 	private bool dontSaveState;
 	private GameObject focusOn;
@@ -70,7 +70,7 @@ public class Location : MonoBehaviour {
 		}
 		// The intro shows only on entering a different location, not on reloading the same one.
 		if( currRecordLocation != lastRecordLocation ) {
-			showIntfo = true;
+			showIntro = true;
 		}
 		
 		lastRecordLocation = currRecordLocation;
@@ -158,7 +158,7 @@ public class Location : MonoBehaviour {
 	
 	private void StartGame()
 	{
-		if( showIntfo ) {
+		if( showIntro ) {
 			MenuIntroUI menu = PUBLIC.GetMenu( "MENU-INTRO-LOCATION", transform ).GetComponent<MenuIntroUI>();
 			menu.Set( currRecordLocation, Go, CloseToIndex );
 			menu.SwitchOn();
@@ -306,21 +306,21 @@ public class Location : MonoBehaviour {
 					onButton = DoAction;
 				}
 				else {
-					onButton = NotEnouthSpecial;
+					onButton = NotEnoughSpecial;
 				}
 			}
 			Debug.Log( target.IsAvailable() + " target=" + target );
-			String MessageAction = target.IsAvailable() ? target.MessageAction : target.MessageLocked;
+			String message = target.IsAvailable() ? target.MessageAction : target.MessageLocked;
 			// Replay is offered only for completed actions that have not been restarted.
 			String buttonName = ( ACCOUNT.IsActionCompleted( target.id ) && !ACCOUNT.IsActionRestarted( target.id ) ) ? "TXT_REPLAY" : "TXT_DO";
 			String buttonTitle = RecordLocalization.getStringLoc( buttonName ).getString();
 			String toolTitle = RecordLocalization.getStringLoc( "txt_required" ).getString();
 			start_level_id = target.id;
-			OutCloud( MessageAction, buttonTitle, toolTitle, target.GetRequiredTools(true), target.GetCostMoney(), pers, onButton );
+			OutCloud( message, buttonTitle, toolTitle, target.GetRequiredTools(true), target.GetCostMoney(), pers, onButton );
 		}
 	}
 	
-	private void NotEnouthSpecial()
+	private void NotEnoughSpecial()
 	{
 		busy = false;
 		// Shortfall replaces "#" in the text, e.g. cost 3 with 1 energy shows 2.
