@@ -30,7 +30,7 @@ public class FLURRY : MonoBehaviour {
 			param.Add("special", ACCOUNT.GetMoney().special.ToString());
 			sendEvent("First-pass", param);
 		}
-		int timeInt = (int)(Mathf.RoundToInt(time / 5) * 5);
+		int timeInt = Mathf.RoundToInt(time / 5) * 5;
 		Dictionary<string, string> level_param = new Dictionary<string, string>();
 		level_param.Add("scene", scene_id);
 		level_param.Add("index", index.ToString());

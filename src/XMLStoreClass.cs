@@ -165,7 +165,7 @@ public class XMLStoreClass
             string strDecoded = DecodeString(str);
             XmlSerializer serializer = new XmlSerializer(type);
             TextReader read = new System.IO.StringReader(strDecoded);
-            ret = (object)serializer.Deserialize(read);
+            ret = serializer.Deserialize(read);
         }
         catch (Exception ex)
         {
