@@ -103,8 +103,7 @@ public class START : ObjBase
                 // This guard makes sure LoadLevelAsync is issued only once.
                 if (async == null)
                 {
-                    string FLEA = "main";
-                    async = Application.LoadLevelAsync(FLEA);
+                    async = Application.LoadLevelAsync("main");
                 }
             }
         }
