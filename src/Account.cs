@@ -231,8 +231,7 @@ public class ACCOUNT : XMLStoreClass
 	}
 
 	public static DateTime GetLifeSpendDate () {
-		long ms = GetLifeSpendTime ();
-		return DateTime.FromFileTimeUtc (ms);
+		return DateTime.FromFileTimeUtc (GetLifeSpendTime ());
 	}
 
 	//Scenes	
@@ -354,8 +353,7 @@ public class ACCOUNT : XMLStoreClass
 	public static int GetStars () {
 		if (account == null)
 			account = new ACCOUNT ();
-		int stars = account.getStars ();
-		return stars;
+		return account.getStars ();
 	}
 
 	//Sound

@@ -33,8 +33,7 @@ public class ChestManager:MonoBehaviour
         System.DateTime openTime = ACCOUNT.GetChestOpenTime(type);
         System.DateTime currTime = System.DateTime.UtcNow;
 		// Positive while the chest is still locked; zero or negative once it may be opened.
-		System.TimeSpan timeSpan = openTime-currTime;
-		return timeSpan;
+		return openTime-currTime;
 	}
 
 	public static double GetChestSeconds(RecordChest.Type type)

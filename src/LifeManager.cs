@@ -42,8 +42,7 @@ public class LifeManager : MonoBehaviour {
 			// Example: 2 lives missing with a restore time of 600 gives 1200 seconds, minus the
 			// time already elapsed.
 			float timeForRestore = lifesNeed * BALLANCE.LIFE_RESTORE_TIME;
-			float timeRequire = Mathf.Max(0, timeForRestore - timePoint2);
-			return timeRequire;
+			return Mathf.Max(0, timeForRestore - timePoint2);
 		}
 		return 0;
 	}
@@ -76,8 +75,7 @@ public class LifeManager : MonoBehaviour {
 		long binValue = ACCOUNT.GetLifeSpendTime();
 		DateTime now = DateTime.UtcNow;
 		DateTime then = DateTime.FromFileTimeUtc(binValue);
-		TimeSpan ts = now - then;
-		return ts;
+		return now - then;
 	}
 	
 	public double getLifeSeconds()

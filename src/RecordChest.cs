@@ -24,8 +24,7 @@ public class RecordChest
 		// Resource names are built from the enum name, for example "chest-GOLDEN-about"; renaming
 		// a member breaks the lookup.
 		string resource = "chest-" + type + "-about";
-		AudioClip audio = Resources.Load("sounds/" + resource) as AudioClip;
-		return audio;
+		return Resources.Load("sounds/" + resource) as AudioClip;
 	}
 
 	public static StringLocalized	GetAbout(Type type)
