@@ -237,8 +237,7 @@ public class BALLANCE : XMLStoreClass {
 
 			Match3Item.Type person = (prev_stars == 0) ? LEVELS.GetLevelPersonAward(level_id) : Match3Item.Type.NONE;
 
-			Money m3 = new Money(){ingame=money,special=special};
-			ra = new RecordAward(){money = m3,person = person,score = score};
+			ra = new RecordAward(){money = new Money(){ingame=money,special=special},person = person,score = score};
 
 		}
 		return ra;

@@ -76,9 +76,7 @@ public class BannerChartBoostAndroid : BANNER {
 		// The readyInterstitial flag and the SDK cache must both agree before an interstitial
 		// counts as ready.
 		if (inited && readyInterstitial && !bannerHided) {
-			bool ret = Prime31.ChartboostAndroid.hasCachedInterstitial(layerMain);
-			
-			return ret;
+			return Prime31.ChartboostAndroid.hasCachedInterstitial(layerMain);
 		} else {
 			return false;
 		}

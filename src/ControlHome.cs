@@ -17,8 +17,7 @@ public class ControlHome : TouchObject
     void Awake()
     {
         txt = findWithNameDeep("txt").GetComponent<ObjectText>();
-        GameObject obj = this.findWithNameDeep("home");
-        anime = obj.GetComponent<Animation>();
+        anime = this.findWithNameDeep("home").GetComponent<Animation>();
         Root.controlHome = gameObject;
     }
 

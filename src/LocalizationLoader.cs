@@ -42,8 +42,7 @@ public class LocalizationLoader
 		
 		if (txtAsset != null)
 		{
-			String str = txtAsset.ToString();
-			return str;
+			return txtAsset.ToString();
 		}
 		return null;
 	}
@@ -52,8 +51,7 @@ public class LocalizationLoader
 	{
 		if( File.Exists( fileName ) )
 		{
-			String str = File.ReadAllText(fileName, Encoding.UTF8);
-			return str;
+			return File.ReadAllText(fileName, Encoding.UTF8);
 		}
 		return null;
 	}

@@ -152,8 +152,7 @@ public class Location : MonoBehaviour {
 	private RecordLocation DefineRecordLocation() {
 		String sceneName = Application.loadedLevelName;
 		Debug.Log ("DefineRecordLocation: sceneName=" + sceneName);
-		RecordLocation location = LOCATIONS.GetRecordLocationBySceneName( sceneName );
-		return location;
+		return LOCATIONS.GetRecordLocationBySceneName( sceneName );
 	}
 	
 	private void StartGame()
@@ -411,9 +410,7 @@ public class Location : MonoBehaviour {
 			}
 		}
 		
-		RecordLocationState record = new RecordLocationState { location_id = currRecordLocation.id, items = itemRecords, avatars = persRecords };
-		
-		return record;
+		return new RecordLocationState { location_id = currRecordLocation.id, items = itemRecords, avatars = persRecords };
 	}
 	
 	private void SaveState()

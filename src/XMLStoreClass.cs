@@ -58,8 +58,7 @@ public class XMLStoreClass
 		// ASCII turns any non-ASCII character, such as Cyrillic text in the XML, into '?' and
 		// loses it.
 		byte[] toEncodeArray = Encoding.ASCII.GetBytes(toEncode);
-		string result = Convert.ToBase64String(toEncodeArray);
-		return result;
+		return Convert.ToBase64String(toEncodeArray);
 	}
 
     /// <summary>
@@ -137,8 +136,7 @@ public class XMLStoreClass
                 StringWriter sw = new StringWriter(sb);
                 serializer.Serialize(sw, obj);
                 sw.Close();
-                string result = CodeString(sb.ToString());
-                return result;
+                return CodeString(sb.ToString());
             }
             catch (Exception ex)
             {
