@@ -30,10 +30,10 @@ public class LifeManager : MonoBehaviour {
 	
 	public static float GetTotalLifeSeconds()
 	{
-		DateTime tsStart = ACCOUNT.GetLifeSpendDate ();
-		TimeSpan ts = DateTime.UtcNow - tsStart;
+		DateTime spendDate = ACCOUNT.GetLifeSpendDate ();
+		TimeSpan ts = DateTime.UtcNow - spendDate;
 		// Clamped before the cast so a very old spend date cannot overflow float.
-		float timePoint2 = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
+		float elapsedSeconds = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
 		
 		int currLifes = ACCOUNT.GetLife ();
 		int totalLife = BALLANCE.LIFE_MAX;
@@ -42,7 +42,7 @@ public class LifeManager : MonoBehaviour {
 			// Example: 2 lives missing with a restore time of 600 gives 1200 seconds, minus the
 			// time already elapsed.
 			float timeForRestore = lifesNeed * BALLANCE.LIFE_RESTORE_TIME;
-			return Mathf.Max(0, timeForRestore - timePoint2);
+			return Mathf.Max(0, timeForRestore - elapsedSeconds);
 		}
 		return 0;
 	}
@@ -72,9 +72,9 @@ public class LifeManager : MonoBehaviour {
 	
 	public TimeSpan getLifeTimeSpan()
 	{
-		long binValue = ACCOUNT.GetLifeSpendTime();
+		long spendTime = ACCOUNT.GetLifeSpendTime();
 		DateTime now = DateTime.UtcNow;
-		DateTime then = DateTime.FromFileTimeUtc(binValue);
+		DateTime then = DateTime.FromFileTimeUtc(spendTime);
 		return now - then;
 	}
 	

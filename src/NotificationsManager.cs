@@ -32,12 +32,12 @@ public class NotificationsManager : MonoBehaviour
 	public void Push(List<RecordNotification> list)
 	{
 		Clear();
-		int numb = 1;
+		int number = 1;
 		if(list != null && list.Count > 0) {
 			foreach(RecordNotification record in list) {
 				if(record != null && record.seconds > 0) {
-					Schedule(record, numb);
-					numb ++;
+					Schedule(record, number);
+					number ++;
 				}
 			}
 		}
@@ -60,16 +60,16 @@ public class NotificationsManager : MonoBehaviour
 	/// </summary>
 	static int CorrectTime(float secs) {
 		System.DateTime now = System.DateTime.Now;
-		System.DateTime nv = now.AddSeconds(secs);
-		if(nv.Hour > 22) {
-			System.DateTime next = new System.DateTime(nv.Year, nv.Month, nv.Day, 23, 00, 00);
+		System.DateTime time = now.AddSeconds(secs);
+		if(time.Hour > 22) {
+			System.DateTime next = new System.DateTime(time.Year, time.Month, time.Day, 23, 00, 00);
 			next = next.AddHours(9);
-			nv = next;
-		}else if(nv.Hour < 8) {
-			System.DateTime next = new System.DateTime(nv.Year, nv.Month, nv.Day, 8, 0, 0);
-			nv = next;
+			time = next;
+		}else if(time.Hour < 8) {
+			System.DateTime next = new System.DateTime(time.Year, time.Month, time.Day, 8, 0, 0);
+			time = next;
 		}
-		System.TimeSpan span = nv - System.DateTime.Now;
+		System.TimeSpan span = time - System.DateTime.Now;
 		return Mathf.CeilToInt((float)span.TotalSeconds);
 	}
 
@@ -184,8 +184,8 @@ public class NotificationsManager : MonoBehaviour
 	public static List<RecordNotification> GetNotifications() {
 		List<RecordNotification> result = new List<RecordNotification> ();
 
-		RecordNotification r1 = CreateLifeNotification(2);
-		if(r1 != null) result.Add (r1);
+		RecordNotification lifeNotification = CreateLifeNotification(2);
+		if(lifeNotification != null) result.Add (lifeNotification);
 
 		result.AddRange (CreateDailyNotifications (1));
 		result.AddRange(CreateCollectionsNotifications(3));
