@@ -126,40 +126,40 @@ public class LocalizationLoader
 	{
 		if (strData != null) {
 			Dictionary<String,String> dict = new Dictionary<String, String>();
-			String s1 = null;
+			String key = null;
 			String val = null;
 			
 			for( int i=0; i<strData.Length; i ++ )
 			{
 				if( strData[i] == '{' )
 				{
-					s1 = String.Empty;
+					key = String.Empty;
 					val = null;
 				}
-				else if( strData[i] == '}' && s1 != null )
+				else if( strData[i] == '}' && key != null )
 				{
 					// A '}' outside any braces is skipped.
-					if( !dict.ContainsKey( s1 ) )
+					if( !dict.ContainsKey( key ) )
 					{
 						// A key with no comma is stored with a null value.
-						dict.Add( s1, val );
+						dict.Add( key, val );
 					}
 					else
 					{
-						Debug.LogError("dict " + language.ToString() + " already contains key=" + s1 + " with str=" + dict[s1]);
+						Debug.LogError("dict " + language.ToString() + " already contains key=" + key + " with str=" + dict[key]);
 					}
-					s1 = null;
+					key = null;
 					val = null;
 				}
-				else if( strData[i] == ',' && val == null && s1 != null )
+				else if( strData[i] == ',' && val == null && key != null )
 				{
 					val = String.Empty;
 				}
-				else if( s1 != null )
+				else if( key != null )
 				{
 					if( val == null )
 					{
-						s1 += strData[i];
+						key += strData[i];
 					}
 					else if ( ! ( val == String.Empty && strData[i] == ' ' ) )
 					{
