@@ -147,10 +147,10 @@ public class ACCOUNT : XMLStoreClass
 
 		// Every entry with a matching type is updated, so duplicates stay in step; nothing is
 		// saved here, so the change lasts only until the next save.
-		foreach (RecordChestTime recordType in account.record.chest_times) {
-			if (recordType.type == type) {
+		foreach (RecordChestTime chestTime in account.record.chest_times) {
+			if (chestTime.type == type) {
 				modify = true;
-				recordType.time = fileTime;
+				chestTime.time = fileTime;
 			}
 		}
 			
@@ -166,9 +166,9 @@ public class ACCOUNT : XMLStoreClass
 		if (account == null)
 			account = new ACCOUNT ();
 
-		foreach (RecordChestTime recordType in account.record.chest_times) {
-			if (recordType.type == type) {
-				return DateTime.FromFileTimeUtc (recordType.time);
+		foreach (RecordChestTime chestTime in account.record.chest_times) {
+			if (chestTime.type == type) {
+				return DateTime.FromFileTimeUtc (chestTime.time);
 			}
 		}
 

@@ -85,12 +85,12 @@ public class BANNER : ObjBase {
 	/// </summary>
 	public static void InitUnityAds() {
 		if (providerUnityAds == null) {
-			string plat = id_UnityAds_android;
-			if (plat != null) {
+			string gameId = id_UnityAds_android;
+			if (gameId != null) {
 				// Providers are components on ObjBase.ROOT, so they share its lifetime and receive
 				// Unity callbacks there.
 				providerUnityAds = ObjBase.ROOT.AddComponent<BannerUnityAds>();
-				providerUnityAds.init(plat);
+				providerUnityAds.init(gameId);
 			}
 		}
 	}

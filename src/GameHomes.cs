@@ -31,21 +31,21 @@ public class GameHomes : Game {
 
 	ObjectHome[] homes;
 	void AutoFocus(){
-		ObjectHome person = null;
-		ObjectHome is_open = null;
+		ObjectHome person_ready = null;
+		ObjectHome can_open = null;
 
 		// The last matching home in child order wins. A home that can be opened takes priority
 		// over one with its person ready.
 		foreach(ObjectHome home in homes){
 			if(home.PersonReady()){
-				person = home;
+				person_ready = home;
 			}
 			if(home.CanBeOpen()){
-				is_open = home;
+				can_open = home;
 			}
 		}
 
-		ObjectHome focus_home = is_open != null ? is_open : person;
+		ObjectHome focus_home = can_open != null ? can_open : person_ready;
 
 		if(focus_home != null){
 			slider.FocusOn(focus_home.transform.position, 0.5f);

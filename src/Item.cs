@@ -493,8 +493,8 @@ public class Item : TouchObject
 		for (int i = 0; i < person_ids.Count; i++) {
 			foreach(var person in persons) {
 				if(person!=null && person.id == person_ids[i]) {
-					Person.State _state = states!=null && i < states.Count ? states[i] : Person.State.IDLE;
-					person.SetState(_state);
+					Person.State state = states!=null && i < states.Count ? states[i] : Person.State.IDLE;
+					person.SetState(state);
 				}
 			}
 		}
