@@ -64,14 +64,14 @@ public class TutorPersonUse : ObjBase
 
     private void FocusOnWeapon()
     {
-        ControlWeaponUI_Cell i = GetControlWeaponItem();
-        if (i != null)
+        ControlWeaponUI_Cell cell = GetControlWeaponItem();
+        if (cell != null)
         {   
-            i.OnItemTap += new System.Action<Match3Item.Type >(onPersonTap);
+            cell.OnItemTap += new System.Action<Match3Item.Type >(onPersonTap);
             SetAlpha(alpha);
             // The cell's transform position is treated as a screen point and turned into a world
             // point.
-            Vector3 place = Camera.main.ScreenToWorldPoint((Vector2)i.transform.position);
+            Vector3 place = Camera.main.ScreenToWorldPoint((Vector2)cell.transform.position);
             FocusOn(place);
             if (textSelect != null) textSelect.SetActive(true);
             // Retried each frame from Update until the cell exists, then subscribes only once.
@@ -100,13 +100,13 @@ public class TutorPersonUse : ObjBase
     void onPersonTap(Match3Item.Type type)
     {
         ACCOUNT.PersonTutorUsed();
-        ControlWeaponUI_Cell i = GetControlWeaponItem();
-        if (i != null)
+        ControlWeaponUI_Cell cell = GetControlWeaponItem();
+        if (cell != null)
         {
             // Removing a new delegate made from the same method removes the earlier subscription,
             // since delegates compare equal by target and method.
-            i.OnItemTap -= new System.Action<Match3Item.Type>(onPersonTap);
-            i.OnItemPlaced += new System.Action<Match3Item.Type>(onPersonPlaced);
+            cell.OnItemTap -= new System.Action<Match3Item.Type>(onPersonTap);
+            cell.OnItemPlaced += new System.Action<Match3Item.Type>(onPersonPlaced);
         }
         FocusOnCell();
         // Marks the tutorial used on the first tap, so it is not shown again.
@@ -118,10 +118,10 @@ public class TutorPersonUse : ObjBase
 
     void onPersonPlaced(Match3Item.Type type)
     {
-        ControlWeaponUI_Cell i = GetControlWeaponItem();
-        if (i != null)
+        ControlWeaponUI_Cell cell = GetControlWeaponItem();
+        if (cell != null)
         {
-            i.OnItemPlaced -= new System.Action<Match3Item.Type>(onPersonPlaced);
+            cell.OnItemPlaced -= new System.Action<Match3Item.Type>(onPersonPlaced);
             if (textPlace != null) textPlace.SetActive(false); 
             focusOnUse = true;
         }
@@ -162,15 +162,15 @@ public class TutorPersonUse : ObjBase
                 List<Match3Item> list = gameMatch.GetPersons();
                 if (list != null)
                 {
-                    foreach (Match3Item i in list)
+                    foreach (Match3Item match3Item in list)
                     {
-                        if (i != null && i.item != null)
+                        if (match3Item != null && match3Item.item != null)
                         {
-                            ObjectMatch3Item o = i.item.GetComponent<ObjectMatch3Item>();
+                            ObjectMatch3Item person = match3Item.item.GetComponent<ObjectMatch3Item>();
                             // Assumes every board item carries an ObjectMatch3Item.
-                            if (o.type == type)
+                            if (person.type == type)
                             {
-                                return o;
+                                return person;
                             }
                         }
 
