@@ -22,13 +22,13 @@ public class ObjectHome : TouchObject {
 	Money lastAccountMoney;
 
 	void Start (){
-		System.DateTime curTime = ACCOUNT.GetChestOpenTime (type);
+		System.DateTime openTime = ACCOUNT.GetChestOpenTime (type);
 
 		contour = this.findWithNameDeep ("contour");
 		home = this.findWithNameDeep ("home");
 		initHome ();
 		// MaxValue from the account means the home was never opened.
-		if (curTime != System.DateTime.MaxValue) {
+		if (openTime != System.DateTime.MaxValue) {
 			contour.SetActive (false);
 			home.SetActive (true);
 			homeOpen = true;
@@ -39,8 +39,8 @@ public class ObjectHome : TouchObject {
 		}
 	}
 	public bool CanBeOpen(){
-		System.DateTime curTime = ACCOUNT.GetChestOpenTime (type);
-		if (curTime == System.DateTime.MaxValue) {
+		System.DateTime openTime = ACCOUNT.GetChestOpenTime (type);
+		if (openTime == System.DateTime.MaxValue) {
 			Money cost = BALLANCE.GetHomeCost (type);
 			Money account = ACCOUNT.GetMoney ();
 			// Any single currency listed in the cost with a positive amount is enough; the others
@@ -58,10 +58,10 @@ public class ObjectHome : TouchObject {
 		return false;
 	}
 	public bool PersonReady(){
-		System.DateTime curTime = ACCOUNT.GetChestOpenTime (type);
-		if (curTime != System.DateTime.MaxValue) {
+		System.DateTime openTime = ACCOUNT.GetChestOpenTime (type);
+		if (openTime != System.DateTime.MaxValue) {
 			// The person is ready once the stored open time lies in the past, measured in UTC.
-			if ((curTime - System.DateTime.UtcNow).TotalSeconds < 0) {
+			if ((openTime - System.DateTime.UtcNow).TotalSeconds < 0) {
 				return true;
 			}
 		}
