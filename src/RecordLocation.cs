@@ -70,7 +70,7 @@ public class RecordLocation
 			{
 				string[] item = levels_match3[i];
 
-				List<string> fs = new List<string>();
+				List<string> levels = new List<string>();
 				int idxFrom = LEVELS.GetLevelIndex(item[0]);
 				int idxTo = LEVELS.GetLevelIndex(item[1]);
 				for (int j = idxFrom; j <= idxTo; j++)
@@ -78,7 +78,7 @@ public class RecordLocation
 					RecordLevel level = LEVELS.GetLevel(j);
 					if (null != level)
 					{
-						fs.Add(level.id);
+						levels.Add(level.id);
 					}
 					else
 					{
@@ -86,7 +86,7 @@ public class RecordLocation
 					}
 				}
 
-				match3Levels.AddRange(fs);
+				match3Levels.AddRange(levels);
 			}
 		}
 

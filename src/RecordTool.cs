@@ -12,25 +12,25 @@ public class RecordTool
 
     static RecordTool()
     {
-		List<RecordTool> fs = new List<RecordTool>();
+		List<RecordTool> list = new List<RecordTool>();
 
-		fs.Add(new RecordTool() { type = ToolType.UNLOCKER, skin = "tool-unlocker"});
-		fs.Add(new RecordTool() { type = ToolType.MOUNTING, skin = "tool-mounting"});
-		fs.Add(new RecordTool() { type = ToolType.KEY_GATES, skin = "tool-key-gates"});
-		fs.Add(new RecordTool() { type = ToolType.PAPER_MAP, skin = "tool-paper-map"});
-		fs.Add(new RecordTool() { type = ToolType.TOY_RABBIT, skin = "tool-toy-rabbit"});
-		fs.Add(new RecordTool() { type = ToolType.BATTERY, skin = "tool-battery"});
-		fs.Add(new RecordTool() { type = ToolType.KEY_GENERATOR, skin = "tool-key-generator"});
-		fs.Add(new RecordTool() { type = ToolType.KEYTOOL, skin = "tool-keytool"});
-		fs.Add(new RecordTool() { type = ToolType.POWERBLOCK, skin = "tool-powerblock"});
-		fs.Add(new RecordTool() { type = ToolType.CROSS_CLYRIC, skin = "tool-cross-clyric"});
-		fs.Add(new RecordTool() { type = ToolType.CANDLE, skin = "tool-candle"});
-		fs.Add(new RecordTool() { type = ToolType.PAPER_NOTE1, skin = "tool-paper-note1"});
-		fs.Add(new RecordTool() { type = ToolType.PAPER_NOTE2, skin = "tool-paper-note2"});
-		fs.Add(new RecordTool() { type = ToolType.CUP_WATER, skin = "tool-cup"});
-		fs.Add(new RecordTool() { type = ToolType.CARD_ACCESS, skin = "tool-card"});
+		list.Add(new RecordTool() { type = ToolType.UNLOCKER, skin = "tool-unlocker"});
+		list.Add(new RecordTool() { type = ToolType.MOUNTING, skin = "tool-mounting"});
+		list.Add(new RecordTool() { type = ToolType.KEY_GATES, skin = "tool-key-gates"});
+		list.Add(new RecordTool() { type = ToolType.PAPER_MAP, skin = "tool-paper-map"});
+		list.Add(new RecordTool() { type = ToolType.TOY_RABBIT, skin = "tool-toy-rabbit"});
+		list.Add(new RecordTool() { type = ToolType.BATTERY, skin = "tool-battery"});
+		list.Add(new RecordTool() { type = ToolType.KEY_GENERATOR, skin = "tool-key-generator"});
+		list.Add(new RecordTool() { type = ToolType.KEYTOOL, skin = "tool-keytool"});
+		list.Add(new RecordTool() { type = ToolType.POWERBLOCK, skin = "tool-powerblock"});
+		list.Add(new RecordTool() { type = ToolType.CROSS_CLYRIC, skin = "tool-cross-clyric"});
+		list.Add(new RecordTool() { type = ToolType.CANDLE, skin = "tool-candle"});
+		list.Add(new RecordTool() { type = ToolType.PAPER_NOTE1, skin = "tool-paper-note1"});
+		list.Add(new RecordTool() { type = ToolType.PAPER_NOTE2, skin = "tool-paper-note2"});
+		list.Add(new RecordTool() { type = ToolType.CUP_WATER, skin = "tool-cup"});
+		list.Add(new RecordTool() { type = ToolType.CARD_ACCESS, skin = "tool-card"});
 
-		tools = fs;
+		tools = list;
 	}
 
 	/// <summary>
