@@ -624,9 +624,9 @@ public class Location : MonoBehaviour {
 	
 	private void NextLocation()
 	{
-		int num = LOCATIONS.GetLocationIndex( currRecordLocation.id );
+		int index = LOCATIONS.GetLocationIndex( currRecordLocation.id );
 		// With no next location the win menu returns to the main menu.
-		RecordLocation next = LOCATIONS.GetRecordLocation( num + 1 );
+		RecordLocation next = LOCATIONS.GetRecordLocation( index + 1 );
 		if ( next != null ) {
 			Close( OpenNextLocation );
 		} else {
@@ -636,8 +636,8 @@ public class Location : MonoBehaviour {
 	
 	private void OpenNextLocation()
 	{
-		int num = LOCATIONS.GetLocationIndex( currRecordLocation.id );
-		RecordLocation next = LOCATIONS.GetRecordLocation( num + 1 );
+		int index = LOCATIONS.GetLocationIndex( currRecordLocation.id );
+		RecordLocation next = LOCATIONS.GetRecordLocation( index + 1 );
 		if( next != null ) {
 			Root.OpenLocation( next.id );
 		}

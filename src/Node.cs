@@ -178,14 +178,14 @@ public class Node
 			list[i * 2] = node.point;
 			list[i * 2 + 1] = node.nodes[i].point;
 		}
-		ArrayList list2 = new ArrayList();
+		ArrayList childLines = new ArrayList();
 		for (int i = 0; i < node.nodes.Length; i++)
 		{
-			list2.Add(collectLines(node.nodes[i], passedNodes));
+			childLines.Add(collectLines(node.nodes[i], passedNodes));
 		}
-		if (list2.Count > 0) {
-			for(int i=0; i<list2.Count; i++) {
-				Vector3[] line = (Vector3[]) list2[i];
+		if (childLines.Count > 0) {
+			for(int i=0; i<childLines.Count; i++) {
+				Vector3[] line = (Vector3[]) childLines[i];
 				if(line != null) {
 					Vector3[] newList = list;
 					list = new Vector3[list.Length + line.Length];
