@@ -30,26 +30,25 @@ public class LifeManager : MonoBehaviour {
 	
 	public static float GetTotalLifeSeconds()
 	{
-		DateTime tsStart = ACCOUNT.GetLifeSpendDate ();
-		TimeSpan ts = DateTime.UtcNow - tsStart;
+		DateTime spendDate = ACCOUNT.GetLifeSpendDate ();
+		TimeSpan ts = DateTime.UtcNow - spendDate;
 		// Clamped before the cast so a very old spend date cannot overflow float.
-		float timePoint2 = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
+		float elapsedSeconds = (ts.TotalSeconds < float.MaxValue) ? (float) ts.TotalSeconds : float.MaxValue;
 		
 		int currLifes = ACCOUNT.GetLife ();
-		int totalLife = 5;
+		int totalLife = BALLANCE.LIFE_MAX;
 		int lifesNeed = totalLife - currLifes;
 		if (lifesNeed > 0) {
 			// Example: 2 lives missing with a restore time of 600 gives 1200 seconds, minus the
 			// time already elapsed.
 			float timeForRestore = lifesNeed * BALLANCE.LIFE_RESTORE_TIME;
-			float timeRequire = Mathf.Max(0, timeForRestore - timePoint2);
-			return timeRequire;
+			return Mathf.Max(0, timeForRestore - elapsedSeconds);
 		}
 		return 0;
 	}
 	
 	void Awake () {
-		if( ACCOUNT.GetLife() < 5 ) {
+		if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 			TicLife();
 		}
 	}
@@ -65,7 +64,7 @@ public class LifeManager : MonoBehaviour {
 			ACCOUNT.AddLife(countLifesRestored);
 			// The spend time moves on by the restored periods only while below the cap, so the time
 			// already counted toward the next life is kept.
-			if( ACCOUNT.GetLife() < 5 ) {
+			if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 				ACCOUNT.SetSpendLifeTime(ACCOUNT.GetLifeSpendDate().AddSeconds(countLifesRestored * BALLANCE.LIFE_RESTORE_TIME));
 			}
 		}
@@ -73,16 +72,15 @@ public class LifeManager : MonoBehaviour {
 	
 	public TimeSpan getLifeTimeSpan()
 	{
-		long binValue = ACCOUNT.GetLifeSpendTime();
+		long spendTime = ACCOUNT.GetLifeSpendTime();
 		DateTime now = DateTime.UtcNow;
-		DateTime then = DateTime.FromFileTimeUtc(binValue);
-		TimeSpan ts = now - then;
-		return ts;
+		DateTime then = DateTime.FromFileTimeUtc(spendTime);
+		return now - then;
 	}
 	
 	public double getLifeSeconds()
 	{
-		if (ACCOUNT.GetLife () >= 5) {
+		if (ACCOUNT.GetLife () >= BALLANCE.LIFE_MAX) {
 			return 0;
 		}
 		
@@ -95,7 +93,7 @@ public class LifeManager : MonoBehaviour {
 	
 	void Update ()
 	{
-		if( ACCOUNT.GetLife() < 5 ) {
+		if( ACCOUNT.GetLife() < BALLANCE.LIFE_MAX ) {
 			TicLife();
 		}
 	}

@@ -29,7 +29,7 @@ public class Location : MonoBehaviour {
 	
 	private InterfaceUI interFace;
 	private bool isComplete;
-	private bool showIntfo;
+	private bool showIntro;
 	private bool busy;
 	private bool dontSaveState;
 	private GameObject focusOn;
@@ -70,7 +70,7 @@ public class Location : MonoBehaviour {
 		}
 		// The intro shows only on entering a different location, not on reloading the same one.
 		if( currRecordLocation != lastRecordLocation ) {
-			showIntfo = true;
+			showIntro = true;
 		}
 		
 		lastRecordLocation = currRecordLocation;
@@ -152,13 +152,12 @@ public class Location : MonoBehaviour {
 	private RecordLocation DefineRecordLocation() {
 		String sceneName = Application.loadedLevelName;
 		Debug.Log ("DefineRecordLocation: sceneName=" + sceneName);
-		RecordLocation location = LOCATIONS.GetRecordLocationBySceneName( sceneName );
-		return location;
+		return LOCATIONS.GetRecordLocationBySceneName( sceneName );
 	}
 	
 	private void StartGame()
 	{
-		if( showIntfo ) {
+		if( showIntro ) {
 			MenuIntroUI menu = PUBLIC.GetMenu( "MENU-INTRO-LOCATION", transform ).GetComponent<MenuIntroUI>();
 			menu.Set( currRecordLocation, Go, CloseToIndex );
 			menu.SwitchOn();
@@ -306,21 +305,21 @@ public class Location : MonoBehaviour {
 					onButton = DoAction;
 				}
 				else {
-					onButton = NotEnouthSpecial;
+					onButton = NotEnoughSpecial;
 				}
 			}
 			Debug.Log( target.IsAvailable() + " target=" + target );
-			String MessageAction = target.IsAvailable() ? target.MessageAction : target.MessageLocked;
+			String message = target.IsAvailable() ? target.MessageAction : target.MessageLocked;
 			// Replay is offered only for completed actions that have not been restarted.
 			String buttonName = ( ACCOUNT.IsActionCompleted( target.id ) && !ACCOUNT.IsActionRestarted( target.id ) ) ? "TXT_REPLAY" : "TXT_DO";
 			String buttonTitle = RecordLocalization.getStringLoc( buttonName ).getString();
 			String toolTitle = RecordLocalization.getStringLoc( "txt_required" ).getString();
 			start_level_id = target.id;
-			OutCloud( MessageAction, buttonTitle, toolTitle, target.GetRequiredTools(true), target.GetCostMoney(), pers, onButton );
+			OutCloud( message, buttonTitle, toolTitle, target.GetRequiredTools(true), target.GetCostMoney(), pers, onButton );
 		}
 	}
 	
-	private void NotEnouthSpecial()
+	private void NotEnoughSpecial()
 	{
 		busy = false;
 		// Shortfall replaces "#" in the text, e.g. cost 3 with 1 energy shows 2.
@@ -411,9 +410,7 @@ public class Location : MonoBehaviour {
 			}
 		}
 		
-		RecordLocationState record = new RecordLocationState { location_id = currRecordLocation.id, items = itemRecords, avatars = persRecords };
-		
-		return record;
+		return new RecordLocationState { location_id = currRecordLocation.id, items = itemRecords, avatars = persRecords };
 	}
 	
 	private void SaveState()
@@ -627,9 +624,9 @@ public class Location : MonoBehaviour {
 	
 	private void NextLocation()
 	{
-		int num = LOCATIONS.GetLocationIndex( currRecordLocation.id );
+		int index = LOCATIONS.GetLocationIndex( currRecordLocation.id );
 		// With no next location the win menu returns to the main menu.
-		RecordLocation next = LOCATIONS.GetRecordLocation( num + 1 );
+		RecordLocation next = LOCATIONS.GetRecordLocation( index + 1 );
 		if ( next != null ) {
 			Close( OpenNextLocation );
 		} else {
@@ -639,8 +636,8 @@ public class Location : MonoBehaviour {
 	
 	private void OpenNextLocation()
 	{
-		int num = LOCATIONS.GetLocationIndex( currRecordLocation.id );
-		RecordLocation next = LOCATIONS.GetRecordLocation( num + 1 );
+		int index = LOCATIONS.GetLocationIndex( currRecordLocation.id );
+		RecordLocation next = LOCATIONS.GetRecordLocation( index + 1 );
 		if( next != null ) {
 			Root.OpenLocation( next.id );
 		}
