@@ -10,7 +10,7 @@ public class GameHomes : Game {
 		buttonMap = findWithNameDeep("button-map");
 
 		// The map button leaves for the index scene.
-		Menu.attachTapAction(buttonMap, new System.Action(onMap));
+		Menu.attachTapAction(buttonMap, onMap);
 
 		homes = GetComponentsInChildren<ObjectHome>();
 
@@ -55,7 +55,7 @@ public class GameHomes : Game {
 	void onMap(){
 		// The collider is disabled so repeated taps cannot queue a second Close.
 		buttonMap.GetComponent<Collider>().enabled = false;
-		Close(new System.Action(OpenMap));
+		Close(OpenMap);
 	}
 
 	void OpenMap(){

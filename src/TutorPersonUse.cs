@@ -67,7 +67,7 @@ public class TutorPersonUse : ObjBase
         ControlWeaponUI_Cell cell = GetControlWeaponItem();
         if (cell != null)
         {   
-            cell.OnItemTap += new System.Action<Match3Item.Type >(onPersonTap);
+            cell.OnItemTap += onPersonTap;
             SetAlpha(alpha);
             // The cell's transform position is treated as a screen point and turned into a world
             // point.
@@ -105,8 +105,8 @@ public class TutorPersonUse : ObjBase
         {
             // Removing a new delegate made from the same method removes the earlier subscription,
             // since delegates compare equal by target and method.
-            cell.OnItemTap -= new System.Action<Match3Item.Type>(onPersonTap);
-            cell.OnItemPlaced += new System.Action<Match3Item.Type>(onPersonPlaced);
+            cell.OnItemTap -= onPersonTap;
+            cell.OnItemPlaced += onPersonPlaced;
         }
         FocusOnCell();
         // Marks the tutorial used on the first tap, so it is not shown again.
@@ -121,7 +121,7 @@ public class TutorPersonUse : ObjBase
         ControlWeaponUI_Cell cell = GetControlWeaponItem();
         if (cell != null)
         {
-            cell.OnItemPlaced -= new System.Action<Match3Item.Type>(onPersonPlaced);
+            cell.OnItemPlaced -= onPersonPlaced;
             if (textPlace != null) textPlace.SetActive(false); 
             focusOnUse = true;
         }
@@ -141,14 +141,14 @@ public class TutorPersonUse : ObjBase
             // each frame.
             focusOnUse = false;
             if (textUse != null) textUse.SetActive(true);
-            person.OnItemActivated += new System.Action<ObjectMatch3Item>(onPersonUsed);
+            person.OnItemActivated += onPersonUsed;
             FocusOn(person.transform.position);
         }
     }
 
     void onPersonUsed(ObjectMatch3Item person)
     {
-        person.OnItemActivated -= new System.Action<ObjectMatch3Item>(onPersonUsed);
+        person.OnItemActivated -= onPersonUsed;
         delete();
     }
 
